@@ -1,10 +1,10 @@
 /// <summary>
-/// The screens of the menus. Idle is none: the game itself is playing.
+/// The screens of the menus, the main menu first. Idle is none: the game itself is playing.
 /// </summary>
 public enum UIStage
 {
-	Idle,
 	MainMenu,
+	Idle,
 	OnlineLobby,
 	FriendsList,
 	GameOptions_AccountSetting

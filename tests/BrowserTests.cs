@@ -4,21 +4,19 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Hosts the friends browser the way the lobby does: input from the engine each Update, drawn in
-/// OnGUI.
+/// Hosts the friends browser the way the lobby does: the menu's input each Update, the picked
+/// friend read right after it, drawn in OnGUI.
 /// </summary>
 public class BrowserHost : MonoBehaviour
 {
 	public FacebookFriendsBrowser browser;
-	public UIInputData input = new UIInputData();
+	public int picked = -1;
 
 	public void Update()
 	{
-		input.m_pressed = Input.GetMouseButtonDown(0);
-		input.m_touching = Input.GetMouseButton(0);
-		input.m_released = Input.GetMouseButtonUp(0);
-		input.m_position = new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y);
-		browser.Update(input);
+		browser.Update(((MenuControllerScript)GetComponent(typeof(MenuControllerScript))).GetUIInputData());
+		if(browser.GetPressedFriendIndex() != -1)
+			picked = browser.GetPressedFriendIndex();
 	}
 
 	public void OnGUI()
@@ -30,62 +28,36 @@ public class BrowserHost : MonoBehaviour
 
 public class BrowserTests
 {
+	Scenario scenario;
 	BrowserHost host;
 
-	BrowserHost Open(int friends, int withoutPicture)
+	void Open(int friends, int withoutPicture)
 	{
-		EngineHost.Reset();
-		SocialLibPlugin.Reset();
+		scenario = Play.Run();
 		for(int i = 0; i < friends; i++)
-			SocialLibPlugin.AddFriend("id" + i, "Friend " + i, i != withoutPicture);
-		new GameObject("ApplicationController").AddComponent(typeof(TaskManagerScript));
+			scenario.Execute("friend id" + i + " Friend " + i + ((i == withoutPicture) ? " nopicture" : string.Empty));
+		scenario.CreateApplication();
 		SocialLibPlugin.SL_LoginToFacebook();
-		Frames(SocialLibPlugin.LOGIN_FRAMES);
-		host = (BrowserHost)new GameObject("Menu").AddComponent(typeof(BrowserHost));
+		scenario.Frames(SocialLibPlugin.LOGIN_FRAMES);
+		GameObject menu = new GameObject("Menu");
+		menu.AddComponent(typeof(MenuControllerScript));
+		host = (BrowserHost)menu.AddComponent(typeof(BrowserHost));
 		host.browser = new FacebookFriendsBrowser(true, "Invite %FB_NAME%?");
-		Frames(1);
-		return host;
-	}
-
-	static void Frames(int n)
-	{
-		for(int i = 0; i < n; i++)
-			EngineHost.Frame();
-	}
-
-	/// <summary>
-	/// Presses on one frame and releases on the next; settle runs one more frame without input.
-	/// </summary>
-	internal static void Tap(string text, bool settle = true)
-	{
-		Rect r = EngineHost.drawList.Find(item => item.m_text == text || item.m_texture == text).m_rect;
-		Vector2 position = new Vector2(r.x + r.width / 2f, Screen.height - (r.y + r.height / 2f));
-		Input.SetMouse(position, true, true, false);
-		EngineHost.Frame();
-		Input.SetMouse(position, false, false, true);
-		EngineHost.Frame();
-		Input.SetMouse(position, false, false, false);
-		if(settle)
-			EngineHost.Frame();
-	}
-
-	static bool Shows(string text)
-	{
-		return EngineHost.drawList.Exists(item => item.m_text == text);
+		scenario.Frames(1);
 	}
 
 	[Fact]
 	public void PagesWrapAroundAndTheLastHoldsTheRest()
 	{
 		Open(30, -1);
-		Assert.True(Shows("Page 1 of 3"));
-		Tap("Large_Left_Arrow");
-		Assert.True(Shows("Page 3 of 3"));
-		Assert.True(Shows("Friend 29"));
+		Assert.True(Play.Shows("Page 1 of 3"));
+		scenario.Execute("tap Large_Left_Arrow");
+		Assert.True(Play.Shows("Page 3 of 3"));
+		Assert.True(Play.Shows("Friend 29"));
 		Assert.Equal(2, EngineHost.drawList.FindAll(item => item.m_text != null && item.m_text.StartsWith("Friend ")).Count);
-		Tap("Large_Right_Arrow");
-		Assert.True(Shows("Page 1 of 3"));
-		Assert.True(Shows("Friend 13"));
+		scenario.Execute("tap Large_Right_Arrow");
+		Assert.True(Play.Shows("Page 1 of 3"));
+		Assert.True(Play.Shows("Friend 13"));
 	}
 
 	[Fact]
@@ -94,7 +66,7 @@ public class BrowserTests
 		Open(5, 2);
 		for(int frame = 0; frame < 60; frame++)
 		{
-			Frames(1);
+			scenario.Frames(1);
 			Assert.True(SocialLibPlugin.friends.FindAll(friend => friend.m_requestFrame == Time.frameCount).Count <= 1);
 		}
 		for(int i = 0; i < 5; i++)
@@ -103,19 +75,17 @@ public class BrowserTests
 	}
 
 	[Fact]
-	public void AFriendIsPickedOnlyOnceYesConfirms()
+	public void AFriendIsPickedOnlyWhenYesConfirms()
 	{
 		Open(3, -1);
-		Tap("Friend 1");
-		Assert.True(Shows("Invite Friend 1?"));
-		Assert.Equal(-1, host.browser.GetPressedFriendIndex());
-		Tap("No");
-		Assert.Equal(-1, host.browser.GetPressedFriendIndex());
+		scenario.Execute("tap Friend 1");
+		Assert.True(Play.Shows("Invite Friend 1?"));
+		scenario.Execute("tap No");
 		Assert.False(host.browser.IsDialogOpen());
-		Tap("Friend 1");
-		Tap("Yes", false);
-		Assert.Equal(1, host.browser.GetPressedFriendIndex());
-		Frames(1);
+		Assert.Equal(-1, host.picked);
+		scenario.Execute("tap Friend 1");
+		scenario.Execute("tap Yes");
+		Assert.Equal(1, host.picked);
 		Assert.Equal(-1, host.browser.GetPressedFriendIndex());
 	}
 }

@@ -1,0 +1,4 @@
+public enum EProfileTrackers
+{
+	PT_GAMES_PLAYED
+}

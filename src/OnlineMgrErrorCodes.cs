@@ -1,0 +1,11 @@
+public enum OnlineMgrErrorCodes
+{
+	None,
+	ServerError,
+	AppVersionOutdated,
+	ServerDownForMaintenance,
+	AccountDoesNotExist,
+	CanNotPlayYourself,
+	UserMaxNumberGamesReached,
+	RandomMatchNotFound
+}

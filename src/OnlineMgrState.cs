@@ -1,0 +1,7 @@
+public enum OnlineMgrState
+{
+	None,
+	FindRandomOpponent,
+	ResumeGame,
+	StartNewAgainstUser
+}
