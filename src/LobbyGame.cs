@@ -126,16 +126,17 @@ public class LobbyGame
 		float lineHeight = textHeight * 0.4f;
 		float bigButton = 100f * scale.x;
 		float smallButton = 60f * scale.x;
-		float textWidth = m_width - bigButton - smallButton - 30f * scale.x;
+		float nameWidth = m_width - bigButton - smallButton - 30f * scale.x;
+		float textWidth = m_width - bigButton - 20f * scale.x;
 		Rect buttonRect = new Rect(x + m_width - bigButton - 10f * scale.x, y + (rowHeight - rowSpacing - bigButton) / 2f, bigButton, bigButton);
 
 		m_box.m_position = new Rect(x, y, m_width, rowHeight - rowSpacing);
 		if(m_history)
 		{
-			m_winnerMessage.m_position = new Rect(x + 10f * scale.x, y, textWidth, textHeight * 0.6f);
+			m_winnerMessage.m_position = new Rect(x + 10f * scale.x, y, nameWidth, textHeight * 0.6f);
 			y += textHeight * 0.6f;
 		}
-		m_opponentName.m_position = new Rect(x + 10f * scale.x, y, textWidth, textHeight * 0.6f);
+		m_opponentName.m_position = new Rect(x + 10f * scale.x, y, nameWidth, textHeight * 0.6f);
 		m_opponentRank.m_position = new Rect(x + 10f * scale.x, y + textHeight * 0.6f, textWidth, lineHeight);
 		m_winsLosses.m_position = new Rect(x + 10f * scale.x, y + textHeight * 0.6f + lineHeight, textWidth, lineHeight);
 		m_details.m_position = new Rect(x + 10f * scale.x, y + textHeight * 0.6f + lineHeight * 2f, textWidth, lineHeight);

@@ -35,6 +35,7 @@ public class TaskManagerScript : MonoBehaviour
 
 	public void Awake()
 	{
+		DontDestroyOnLoad(gameObject);
 		float scale = Mathf.Min(Screen.width / DESIGN_WIDTH, Screen.height / DESIGN_HEIGHT);
 		uiScaleFactor = new Vector2(scale, scale);
 		uiPositionOffset = new Vector2(0f, 0f);

@@ -62,10 +62,10 @@ public class UITextObject : UIObject
 	}
 
 	/// <summary>
-	/// Half the font size: 15 at the design scale, 11 for the small style.
+	/// Half the font size: 15 at the design scale, 9 for the small style.
 	/// </summary>
 	float GetCharWidth()
 	{
-		return ((m_style == TextStyle.DROP_SHADOW_SMALL) ? 11f : 15f) * TaskManagerScript.uiScaleFactor.y;
+		return ((m_style == TextStyle.DROP_SHADOW_SMALL) ? 9f : 15f) * TaskManagerScript.uiScaleFactor.y;
 	}
 }

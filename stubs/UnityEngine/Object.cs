@@ -28,6 +28,11 @@ namespace UnityEngine
 				EngineHost.m_destroyQueue.Add(obj);
 		}
 
+		public static void DontDestroyOnLoad(Object obj)
+		{
+			((GameObject)obj).m_keepOnLoad = true;
+		}
+
 		public static Object FindObjectOfType(Type type)
 		{
 			foreach(Component component in EngineHost.m_components)
@@ -40,6 +45,7 @@ namespace UnityEngine
 	public class GameObject : Object
 	{
 		public List<Component> m_components = new List<Component>();
+		public bool m_keepOnLoad;
 
 		public GameObject(string name)
 		{

@@ -109,9 +109,15 @@ namespace UnityEngine
 	{
 		public static string loadedLevelName;
 
+		/// <summary>
+		/// Ends the scene's objects, but those kept by DontDestroyOnLoad, at the frame's end.
+		/// </summary>
 		public static void LoadLevel(string name)
 		{
 			loadedLevelName = name;
+			foreach(GameObject gameObject in EngineHost.m_gameObjects)
+				if(!gameObject.m_keepOnLoad)
+					Object.Destroy(gameObject);
 			Debug.Log("Level loaded: " + name);
 		}
 	}
