@@ -94,7 +94,7 @@ public class Scenario
 			case "tap": Tap(rest, words); break;
 			case "drag": Drag(Float(words[1]), Float(words[2]), Float(words[3]), Float(words[4])); break;
 			case "type":
-				Input.inputString = rest;
+				Input.inputString = (rest.Length > 1 && rest.StartsWith("\"") && rest.EndsWith("\"")) ? rest.Substring(1, rest.Length - 2) : rest;
 				Frames(1);
 				break;
 			default: output.WriteLine("Unknown command: " + line); break;
@@ -140,7 +140,7 @@ public class Scenario
 
 	/// <summary>
 	/// Presses on one frame and releases on the next, at "X Y" or at the centre of the K-th item
-	/// drawn last frame with the text or texture NAME; then one more frame.
+	/// drawn last frame with the text or texture NAME.
 	/// </summary>
 	public void Tap(string target, string[] words)
 	{
@@ -163,7 +163,6 @@ public class Scenario
 		}
 		Touch(point, true, true, false);
 		Touch(point, false, false, true);
-		Touch(point, false, false, false);
 	}
 
 	/// <summary>
@@ -175,7 +174,6 @@ public class Scenario
 		for(int i = 1; i <= DRAG_FRAMES; i++)
 			Touch(new Vector2(x + dx * i / DRAG_FRAMES, y + dy * i / DRAG_FRAMES), false, true, false);
 		Touch(new Vector2(x + dx, y + dy), false, false, true);
-		Touch(new Vector2(x + dx, y + dy), false, false, false);
 	}
 
 	/// <summary>
@@ -186,7 +184,7 @@ public class Scenario
 		output.WriteLine("Screen:");
 		foreach(DrawItem item in EngineHost.drawList)
 		{
-			string what = !string.IsNullOrEmpty(item.m_text) ? "\"" + item.m_text.Replace("\n", "\\n") + "\"" : item.m_texture;
+			string what = (item.m_text != null) ? "\"" + item.m_text.Replace("\n", "\\n") + "\"" : item.m_texture;
 			if(!string.IsNullOrEmpty(what))
 				output.WriteLine(string.Format(CultureInfo.InvariantCulture, "  {0} at {1:0},{2:0} {3:0}x{4:0}", what, item.m_rect.x, item.m_rect.y, item.m_rect.width, item.m_rect.height));
 		}
@@ -201,12 +199,13 @@ public class Scenario
 	}
 
 	/// <summary>
-	/// One frame of input at a point given with y down, as drawn.
+	/// One frame of input at a point given with y down, as drawn; no input after it.
 	/// </summary>
 	void Touch(Vector2 point, bool down, bool held, bool up)
 	{
 		Input.SetMouse(new Vector2(point.x, Screen.height - point.y), down, held, up);
 		Frames(1);
+		Input.SetMouse(Input.mousePosition, false, false, false);
 	}
 
 	static bool Has(string[] words, string flag)

@@ -1406,9 +1406,8 @@ public class GUIOnlineLobbyScript : MonoBehaviour
 		tempRect.height = ((Texture)taskMgrScript.headerSticker).height*TaskManagerScript.uiScaleFactor.y;
 		headerSticker[0] = new UIHeaderStickerObject(tempRect, -4.4f, taskMgrScript.headerSticker, "Create Game");
 		
-		// The second sheet ("Invite Friends") with the contacts and social-network options exists
-		// only when that feature is on. In the other case those buttons and titles stay unset.
-		if(!taskMgrScript.disableFacebook)
+		// The second sheet ("Invite Friends") with the contacts and social-network options shows
+		// only when that feature is on. In the other case it and its buttons and titles are disabled.
 		{
 			columns = 1;			
 			
@@ -1490,7 +1489,6 @@ public class GUIOnlineLobbyScript : MonoBehaviour
 		randomOpponentTitleObject.m_anchor = TextAnchor.MiddleLeft;
 		
 		
-		if(!taskMgrScript.disableFacebook)
 		{
 			//new game contacts button
 			tempRect.x = (45 + taskMgrScript.GetUIPlatformOffsetX())*TaskManagerScript.uiScaleFactor.x;
@@ -1528,6 +1526,16 @@ public class GUIOnlineLobbyScript : MonoBehaviour
 			tempRect.height = 72*TaskManagerScript.uiScaleFactor.y;
 			facebookOpponentTitleObject = new UITextObject(tempRect, "Invite a Facebook friend", TextStyle.DROP_SHADOW, false);
 			facebookOpponentTitleObject.m_anchor = TextAnchor.MiddleLeft;
+		}
+		
+		if(taskMgrScript.disableFacebook)
+		{
+			backgroundPaper[4].SetEnabled(false);
+			headerSticker[4].SetEnabled(false);
+			newGameContactsButton.SetEnabled(false);
+			contactListTitleObject.SetEnabled(false);
+			newGameFacebookButton.SetEnabled(false);
+			facebookOpponentTitleObject.SetEnabled(false);
 		}
 		
 		//manual search button

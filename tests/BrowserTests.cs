@@ -51,11 +51,11 @@ public class BrowserTests
 	{
 		Open(30, -1);
 		Assert.True(Play.Shows("Page 1 of 3"));
-		scenario.Execute("tap Large_Left_Arrow");
+		scenario.Run(new[] { "tap Large_Left_Arrow", "wait 1" });
 		Assert.True(Play.Shows("Page 3 of 3"));
 		Assert.True(Play.Shows("Friend 29"));
 		Assert.Equal(2, EngineHost.drawList.FindAll(item => item.m_text != null && item.m_text.StartsWith("Friend ")).Count);
-		scenario.Execute("tap Large_Right_Arrow");
+		scenario.Run(new[] { "tap Large_Right_Arrow", "wait 1" });
 		Assert.True(Play.Shows("Page 1 of 3"));
 		Assert.True(Play.Shows("Friend 13"));
 	}
@@ -86,6 +86,8 @@ public class BrowserTests
 		scenario.Execute("tap Friend 1");
 		scenario.Execute("tap Yes");
 		Assert.Equal(1, host.picked);
+		Assert.Equal(1, host.browser.GetPressedFriendIndex());
+		scenario.Execute("wait 1");
 		Assert.Equal(-1, host.browser.GetPressedFriendIndex());
 	}
 }

@@ -18,6 +18,7 @@ public class GameRowJobTests
 	{
 		Scenario scenario = Play.RunInWorld("start", "tap Button_LobbyPlay");
 		Assert.True(Play.Shows("Loading game..."));
+		scenario.Execute("wait 1");
 		Assert.True(Play.Logged("Stage: Idle"));
 		Assert.Equal(OnlineMgrState.ResumeGame, scenario.onlineMgrScript.state);
 		scenario.Execute("wait 1");
@@ -88,7 +89,7 @@ public class GameRowJobTests
 	[Fact]
 	public void RematchStartsAGameAgainstTheHistoryOpponent()
 	{
-		Scenario scenario = Play.RunInWorld("start", "tap Button_LobbyPlay 2", "wait 1");
+		Scenario scenario = Play.RunInWorld("start", "tap Button_LobbyPlay 2", "wait 2");
 		Assert.True(Play.Logged("Stat: CREATE_REMATCH_GAME"));
 		Assert.True(Play.Logged("Stage: Idle"));
 		Assert.True(Play.Logged("Level loaded: Game"));
@@ -135,7 +136,7 @@ public class GameRowJobTests
 	[Fact]
 	public void BackLeavesTheLobbyForTheStageBefore()
 	{
-		Scenario scenario = Play.RunInWorld("start", "tap Button_Back", "wait 1");
+		Scenario scenario = Play.RunInWorld("start", "tap Button_Back", "wait 2");
 		Assert.True(Play.Logged("Stage: MainMenu"));
 		Assert.Equal(OnlineMgrState.None, scenario.onlineMgrScript.state);
 		Assert.Null(Lobby());

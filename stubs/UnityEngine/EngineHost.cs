@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's player loop. The host program calls Frame() once a frame: it runs
-// Update on every live behaviour in the order added, steps each coroutine once, runs OnGUI with a
-// Repaint event (filling the frame's draw list) and then destroys what Destroy queued.
+// Update on every live behaviour in the order added, steps each coroutine started before this frame
+// once, runs OnGUI with a Repaint event (filling the frame's draw list) and then destroys what
+// Destroy queued.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -62,7 +63,7 @@ namespace UnityEngine
 					Invoke(component, "Update");
 
 			foreach(Coroutine coroutine in m_coroutines.ToArray())
-				if(!coroutine.m_owner || !coroutine.m_routine.MoveNext())
+				if(coroutine.m_startFrame != Time.frameCount && (!coroutine.m_owner || !coroutine.m_routine.MoveNext()))
 					m_coroutines.Remove(coroutine);
 
 			drawList.Clear();

@@ -98,18 +98,21 @@ namespace UnityEngine
 	{
 		public MonoBehaviour m_owner;
 		public IEnumerator m_routine;
+		public int m_startFrame;
 	}
 
 	public class MonoBehaviour : Component
 	{
 		/// <summary>
-		/// Runs the routine to its first yield now; EngineHost steps it once a frame after that.
+		/// Runs the routine to its first yield now; EngineHost steps it once a frame from the next
+		/// frame on.
 		/// </summary>
 		public Coroutine StartCoroutine_Auto(IEnumerator routine)
 		{
 			Coroutine coroutine = new Coroutine();
 			coroutine.m_owner = this;
 			coroutine.m_routine = routine;
+			coroutine.m_startFrame = Time.frameCount;
 			if(routine.MoveNext())
 				EngineHost.m_coroutines.Add(coroutine);
 			return coroutine;
