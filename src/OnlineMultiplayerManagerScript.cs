@@ -20,7 +20,10 @@ public class OnlineMultiplayerManagerScript : MonoBehaviour
 	/// </summary>
 	public bool refreshOnlyOnPush;
 	public bool updatingGames;
-	public GameServer.Account user;
+	/// <summary>
+	/// Blank until the server has answered.
+	/// </summary>
+	public GameServer.Account user = new GameServer.Account();
 	public Dictionary<int, GameServer.Account> opponents = new Dictionary<int, GameServer.Account>();
 	/// <summary>
 	/// The games by OnlineGameType; finished games newest first.
@@ -63,7 +66,7 @@ public class OnlineMultiplayerManagerScript : MonoBehaviour
 	public bool GetGameWasResigned() { return gameWasResigned; }
 	public void ResetMode() { state = OnlineMgrState.None; }
 
-	public int GetUserUniqueID() { return (user != null) ? user.m_id : 0; }
+	public int GetUserUniqueID() { return user.m_id; }
 	public string GetUserRank() { return user.m_rank; }
 	public int GetUserRankValue() { return user.m_level; }
 	public int GetUserXP() { return user.m_xp; }
