@@ -144,11 +144,9 @@ public class Scenario
 	/// </summary>
 	public void Tap(string target, string[] words)
 	{
-		Vector2 point;
-		if(words.Length == 3 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out point.x) && float.TryParse(words[2], NumberStyles.Float, CultureInfo.InvariantCulture, out point.y))
-		{
-		}
-		else
+		Vector2 point = new Vector2();
+		bool atPoint = words.Length == 3 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out point.x) && float.TryParse(words[2], NumberStyles.Float, CultureInfo.InvariantCulture, out point.y);
+		if(!atPoint)
 		{
 			int k = 1;
 			if(FindItem(target, 1) == null && words.Length > 2 && int.TryParse(words[words.Length - 1], out k))
