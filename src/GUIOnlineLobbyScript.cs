@@ -804,6 +804,8 @@ public class GUIOnlineLobbyScript : MonoBehaviour
 				// The winning game's ID is kept so that "yes" can resume that game to show the
 				// final move.
 				processingGameID = entry.iValue;
+				yesButtonClicked = false;
+				noButtonClicked = false;
 				parentScript.DefinePopup(PopupMessageType.WON_GAME, entry.m_message + "\nDo you want to see what happened?", PopupType.YES_NO, PopupSize.MEDIUM );
 			}
 						
@@ -2948,6 +2950,8 @@ public class GUIOnlineLobbyScript : MonoBehaviour
 			
 			SetMyTurnSectionHeight();
 			SetPreviousGamesSectionHeight();
+			backgroundPaper[3].SetEnabled(true);
+			headerSticker[3].SetEnabled(true);
 		
 		    SetLobbyScreenSize();
 		    ComputeLobbyItemsFinalPositions();
@@ -2997,6 +3001,8 @@ public class GUIOnlineLobbyScript : MonoBehaviour
 			
 			SetTheirTurnSectionHeight();		
 			SetPreviousGamesSectionHeight();
+			backgroundPaper[3].SetEnabled(true);
+			headerSticker[3].SetEnabled(true);
 			
 		    SetLobbyScreenSize();
 		    ComputeLobbyItemsFinalPositions();

@@ -159,5 +159,19 @@ public class GameRowJobTests
 		Lobby().MoveGameFromTheirTurnToPreviousGame(11, "You lost against");
 		Assert.Equal(0, Lobby().numberGamesTheirTurn);
 		Assert.Equal("carol", Lobby().previousGames[0].m_opponentName.GetText());
+		string[] noHistory = System.Array.FindAll(Play.World, line => !line.StartsWith("finished"));
+		AssertMovedIntoEmptyHistory(noHistory, lobby => lobby.MoveGameFromMyTurnToPreviousGame(10, "You beat"), "carol");
+		AssertMovedIntoEmptyHistory(noHistory, lobby => lobby.MoveGameFromTheirTurnToPreviousGame(11, "You lost against"), "bob");
+	}
+
+	static void AssertMovedIntoEmptyHistory(string[] world, System.Action<GUIOnlineLobbyScript> move, string remaining)
+	{
+		Scenario scenario = Play.Run(world);
+		scenario.Execute("start");
+		move(Lobby());
+		scenario.Execute("wait 1");
+		Assert.True(Play.Shows("History"));
+		float rowY = Scenario.FindItem(Lobby().previousGames[0].m_winnerMessage.GetText(), 1).m_rect.y;
+		Assert.InRange(rowY, Scenario.FindItem(remaining, 1).m_rect.y, Lobby().lobbyScreenCollection.m_size.height);
 	}
 }

@@ -45,6 +45,12 @@ public class LobbyByItselfJobTests
 		Scenario scenario = Play.RunInWorld("push alice WON_GAME 10 You beat bob!", "start", "wait 1", "tap Yes", "wait 2");
 		Assert.True(Play.Logged("Stage: Idle"));
 		Assert.Equal(OnlineMgrState.ResumeGame, scenario.onlineMgrScript.state);
+		// The notice comes after the nudge's own Yes, and still waits for its answer.
+		scenario = Play.RunInWorld("start", "wait 3", "push alice WON_GAME 10 You beat bob!", "tap Button_Nudge", "tap Yes", "wait 5");
+		Assert.True(Play.Shows("You beat bob!\nDo you want to see what happened?"));
+		scenario.Run(new[] { "tap Yes", "wait 2" });
+		Assert.True(Play.Logged("Stage: Idle"));
+		Assert.Equal(OnlineMgrState.ResumeGame, scenario.onlineMgrScript.state);
 	}
 
 	[Fact]
