@@ -436,9 +436,12 @@ public class FacebookFriendsBrowser: UIObject
 					pDispRect.x = pDispRect.x + ((fImageMaxSize - pDispRect.width)/2f);
 				}
 				// Set the picture in the button.
-				pFriendPictures[i - iPageFriendStartIndex].LoadImage(bPicBytes);
-				pFriendPictures[i - iPageFriendStartIndex].Compress(false);
-				pFriendButtons[i - iPageFriendStartIndex].m_textureObject.SetTexture(pFriendPictures[i - iPageFriendStartIndex]);
+				// Bytes that do not load leave the default picture in place.
+				if(pFriendPictures[i - iPageFriendStartIndex].LoadImage(bPicBytes))
+				{
+					pFriendPictures[i - iPageFriendStartIndex].Compress(false);
+					pFriendButtons[i - iPageFriendStartIndex].m_textureObject.SetTexture(pFriendPictures[i - iPageFriendStartIndex]);
+				}
 				
 				// And set the display.
 				pFriendButtons[i - iPageFriendStartIndex].m_textureObject.m_position = pDispRect;
@@ -576,7 +579,8 @@ public class FacebookFriendsBrowser: UIObject
 	}
 
 	/// <summary>
-	/// Frees the plugin pictures for the page on show, then drops all references.
+	/// Frees the plugin pictures for the page on show and the textures made here, then drops all
+	/// references.
 	/// </summary>
 	public virtual void OnDestroy()
 	{
@@ -588,9 +592,11 @@ public class FacebookFriendsBrowser: UIObject
 			// Dispose of the pFriendButtons
 			pFriendButtons[i] = null;
 			// Dispose of the pictures
+			Object.Destroy(pFriendPictures[i]);
 			pFriendPictures[i] = null;
 		}	
 
+		Object.Destroy(pGreyOutTexture);
 		pGreyOutTexture = null;
 		
 		bUsedFriendImage = null;
