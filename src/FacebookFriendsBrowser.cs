@@ -92,18 +92,17 @@ public class FacebookFriendsBrowser: UIObject
 		// Row sizes come from one paper mid section. With 230, a row is 97.75 and the spacing is
 		// 17.25, so two rows plus their spacing, 2 * (97.75 + 17.25), exactly fill one 230-high
 		// mid section.
-		fPaperMiddleHeight = (float)230;
-		fFriendSize = (float)((float)fPaperMiddleHeight * (float)0.425);
-		fFriendSpacing = (float)((float)fPaperMiddleHeight * (float)0.075);
+		fPaperMiddleHeight = 230f;
+		fFriendSize = fPaperMiddleHeight * 0.425f;
+		fFriendSpacing = fPaperMiddleHeight * 0.075f;
 
 		// Set up some counters.
 		iCurrentPage = 0;
 		iSelectedFriendIndex = 0;
 		iFriendCount = SocialLibPlugin.SL_GetFacebookFriendCount();
-		// Rounds up to whole pages with integer division. The multiply and divide by
-		// iNumberOfFriendsPerPage cancel out. For example, 30 friends give (30 + 13) / 14 = 3
-		// pages, and 28 give 2.
-		iNumberOfPages = (int)((int)((int)((int)((int)((int)(iFriendCount + ((int)(iNumberOfFriendsPerPage-1)))/(int)iNumberOfFriendsPerPage)*(int)iNumberOfFriendsPerPage)/(int)iNumberOfFriendsPerPage)));
+		// Rounds up to whole pages with integer division. For example, 30 friends give
+		// (30 + 13) / 14 = 3 pages, and 28 give 2.
+		iNumberOfPages = (iFriendCount + (iNumberOfFriendsPerPage-1))/iNumberOfFriendsPerPage;
 				
 		sFacebookID = SocialLibPlugin.SL_GetFacebookID();	
 
@@ -111,22 +110,22 @@ public class FacebookFriendsBrowser: UIObject
 		int iMidSections = GetMidSectionsForFriendNumber(iNumberOfFriendsPerPage);
 			
 		// Work out where the content area should go (Just add the required textures)
-		fDispW = ((Texture)pTaskMgrScript.paperTop).width;		
+		fDispW = pTaskMgrScript.paperTop.width;		
 		fDispX = (Screen.width - fDispW) / 2;	
-		fDispH = ((Texture)pTaskMgrScript.paperTop).height + (iMidSections * fPaperMiddleHeight) + ((Texture)pTaskMgrScript.paperBottom).height;
+		fDispH = pTaskMgrScript.paperTop.height + (iMidSections * fPaperMiddleHeight) + pTaskMgrScript.paperBottom.height;
 		
 		bUsedFriendImage = new bool[iNumberOfFriendsPerPage];
 		pFriendPictures = new Texture2D[iNumberOfFriendsPerPage];
 		
 		// Create the screen colleciton.
-		pScreenCollection = new ScreenCollection(new Rect(0, 0, Screen.width, (fDispH * TaskManagerScript.uiScaleFactor.y * 1.1f)), (int)(iNumberOfFriendsPerPage + 1 + 3 + 2));	// Page background, Header, Page Text,
+		pScreenCollection = new ScreenCollection(new Rect(0, 0, Screen.width, (fDispH * TaskManagerScript.uiScaleFactor.y * 1.1f)), iNumberOfFriendsPerPage + 1 + 3 + 2);	// Page background, Header, Page Text,
 		
 		// Paper Background
 		Rect pDispRect = new Rect();
 		pDispRect.x = (26 + pTaskMgrScript.GetUIPlatformOffsetX()) * TaskManagerScript.uiScaleFactor.x;
 		pDispRect.y = 10;	
-		pDispRect.width = ((Texture)pTaskMgrScript.paperTop).width * TaskManagerScript.uiScaleFactor.x;
-		pDispRect.height = ((Texture)pTaskMgrScript.paperTop).height * TaskManagerScript.uiScaleFactor.y;
+		pDispRect.width = pTaskMgrScript.paperTop.width * TaskManagerScript.uiScaleFactor.x;
+		pDispRect.height = pTaskMgrScript.paperTop.height * TaskManagerScript.uiScaleFactor.y;
 		
 		pPaperBackground = new UIPaperObject(pDispRect, iMidSections, 0.0f, pTaskMgrScript.paperTop, pTaskMgrScript.paperMiddle, pTaskMgrScript.paperBottom, true);	// Don't copy style, it's a reference
 		pPaperBackground.SetMidSectionHeight(fPaperMiddleHeight * TaskManagerScript.uiScaleFactor.y);
@@ -135,9 +134,9 @@ public class FacebookFriendsBrowser: UIObject
 		pScreenCollection.AddItem(pPaperBackground);
 
 		// Create the header sticker
-		pDispRect.width = ((Texture)pTaskMgrScript.headerSticker).width * TaskManagerScript.uiScaleFactor.x;
+		pDispRect.width = pTaskMgrScript.headerSticker.width * TaskManagerScript.uiScaleFactor.x;
 		pDispRect.height = 70 * TaskManagerScript.uiScaleFactor.y;
-		pDispRect.x = (26 + pTaskMgrScript.GetUIPlatformOffsetX() + ((Texture)pTaskMgrScript.paperTop).width/2) * TaskManagerScript.uiScaleFactor.x - pDispRect.width/2;
+		pDispRect.x = (26 + pTaskMgrScript.GetUIPlatformOffsetX() + pTaskMgrScript.paperTop.width/2) * TaskManagerScript.uiScaleFactor.x - pDispRect.width/2;
 		pDispRect.y = 10 + ((-15) * TaskManagerScript.uiScaleFactor.y);
 		pHeaderSticker = new UIHeaderStickerObject(pDispRect, -2.2f, pTaskMgrScript.headerSticker, "Friends");
 		pScreenCollection.AddItem(pHeaderSticker);
@@ -145,14 +144,14 @@ public class FacebookFriendsBrowser: UIObject
 		// Create the page text
 		pDispRect.width = 240 * TaskManagerScript.uiScaleFactor.x;
 		pDispRect.height = 70 * TaskManagerScript.uiScaleFactor.y;
-		pDispRect.x = (26 + pTaskMgrScript.GetUIPlatformOffsetX() + ((Texture)pTaskMgrScript.paperTop).width/2) * TaskManagerScript.uiScaleFactor.x - pDispRect.width/2;
+		pDispRect.x = (26 + pTaskMgrScript.GetUIPlatformOffsetX() + pTaskMgrScript.paperTop.width/2) * TaskManagerScript.uiScaleFactor.x - pDispRect.width/2;
 		pDispRect.y = 10 + 70 * TaskManagerScript.uiScaleFactor.y;
 		pPageText = new UITextObject(pDispRect, "", TextStyle.DROP_SHADOW, false);
 		pPageText.m_anchor = TextAnchor.MiddleCenter;
 		pScreenCollection.AddItem(pPageText);
 					
 		// Prev and next buttons.
-		pDispRect.x = (26 + pTaskMgrScript.GetUIPlatformOffsetX() + ((Texture)pTaskMgrScript.paperTop).width/2 - ( (240f/2) + 70 + 10) ) * TaskManagerScript.uiScaleFactor.x;
+		pDispRect.x = (26 + pTaskMgrScript.GetUIPlatformOffsetX() + pTaskMgrScript.paperTop.width/2 - ( (240f/2) + 70 + 10) ) * TaskManagerScript.uiScaleFactor.x;
 		pDispRect.y = 10 + 70 * TaskManagerScript.uiScaleFactor.y;
 		pDispRect.width = 70 * TaskManagerScript.uiScaleFactor.x;
 		pDispRect.height = 70 * TaskManagerScript.uiScaleFactor.y;
@@ -162,7 +161,7 @@ public class FacebookFriendsBrowser: UIObject
 		pPrevButton.GoToFullSize();
 		pScreenCollection.AddItem(pPrevButton);
 		
-		pDispRect.x = (26 + pTaskMgrScript.GetUIPlatformOffsetX() + ((Texture)pTaskMgrScript.paperTop).width/2 + ( (240f/2) + 10) ) * TaskManagerScript.uiScaleFactor.x;
+		pDispRect.x = (26 + pTaskMgrScript.GetUIPlatformOffsetX() + pTaskMgrScript.paperTop.width/2 + ( (240f/2) + 10) ) * TaskManagerScript.uiScaleFactor.x;
 		style = pDispRect;
 		pNextButton = new UIButtonObject(pDispRect, style, 0, null, TextStyle.DROP_SHADOW, pNextImage, 12, 0.423f, new Vector2(0.1f,0.1f));
 		pNextButton.GoToFullSize();
@@ -175,7 +174,7 @@ public class FacebookFriendsBrowser: UIObject
 			pDispRect.x = pTaskMgrScript.GetUIPositionOffsetX() + (70 + pTaskMgrScript.GetUIPlatformOffsetX()) * TaskManagerScript.uiScaleFactor.x;
 			// iPageFriendStartIndex is still 0 here, so rows are laid out from 0 down the page.
 			// SetupPage uses the same formula again later.
-			pDispRect.y = 10 + pScreenCollection.m_positionOffset.y + (((Texture)pTaskMgrScript.paperTop).height + fFriendSpacing + ((fFriendSize + fFriendSpacing) * (i - iPageFriendStartIndex))) * TaskManagerScript.uiScaleFactor.y;		// + midSection size
+			pDispRect.y = 10 + pScreenCollection.m_positionOffset.y + (pTaskMgrScript.paperTop.height + fFriendSpacing + ((fFriendSize + fFriendSpacing) * (i - iPageFriendStartIndex))) * TaskManagerScript.uiScaleFactor.y;		// + midSection size
 			pDispRect.width = fFriendSize * TaskManagerScript.uiScaleFactor.x;
 			pDispRect.height = fFriendSize * TaskManagerScript.uiScaleFactor.y;	
 
@@ -183,7 +182,7 @@ public class FacebookFriendsBrowser: UIObject
 			// The style rect has the position offset taken off its y, while the display rect
 			// includes it.
 			style.y = style.y - pTaskMgrScript.GetUIPositionOffsetY();
-			style.width = (((Texture)pTaskMgrScript.paperTop).width - 70) * TaskManagerScript.uiScaleFactor.x;
+			style.width = (pTaskMgrScript.paperTop.width - 70) * TaskManagerScript.uiScaleFactor.x;
 						
 			pFriendButtons[i] = new UIButtonObject(pDispRect, style, 0, "", TextStyle.BLACK, pDefaultFriendPicture, 12, 0.423f, new Vector2(0.1f,0.1f));
 			pFriendButtons[i].GoToFullSize();
@@ -191,7 +190,7 @@ public class FacebookFriendsBrowser: UIObject
 			// Move text along nicely to show it nicely
 			pFriendButtons[i].m_textObject.m_position.x = pFriendButtons[i].m_textObject.m_position.x + (fFriendSize + 10) * TaskManagerScript.uiScaleFactor.x;
 			pFriendButtons[i].m_textObject.m_position.y = pFriendButtons[i].m_textObject.m_position.y - pTaskMgrScript.GetUIPositionOffsetY();
-			pFriendButtons[i].m_textObject.m_position.width = (((Texture)pTaskMgrScript.paperTop).width - (fFriendSize*2)) * TaskManagerScript.uiScaleFactor.x;
+			pFriendButtons[i].m_textObject.m_position.width = (pTaskMgrScript.paperTop.width - (fFriendSize*2)) * TaskManagerScript.uiScaleFactor.x;
 			pFriendButtons[i].m_textObject.m_anchor = TextAnchor.MiddleLeft;
 
 			pScreenCollection.AddItem(pFriendButtons[i]);
@@ -203,8 +202,8 @@ public class FacebookFriendsBrowser: UIObject
 		// Set up the confirm dialog paper background - at a standard position for all projects
 		pDispRect.x = (26 + pTaskMgrScript.GetUIPlatformOffsetX()) * TaskManagerScript.uiScaleFactor.x;
 		pDispRect.y = 200 * TaskManagerScript.uiScaleFactor.y;
-		pDispRect.width = ((Texture)pTaskMgrScript.paperTop).width * TaskManagerScript.uiScaleFactor.x;
-		pDispRect.height = ((Texture)pTaskMgrScript.paperTop).height * TaskManagerScript.uiScaleFactor.y;
+		pDispRect.width = pTaskMgrScript.paperTop.width * TaskManagerScript.uiScaleFactor.x;
+		pDispRect.height = pTaskMgrScript.paperTop.height * TaskManagerScript.uiScaleFactor.y;
 		
 		// The popup is a single mid section, built here but not added to pScreenCollection.
 		// DrawDialog draws it on its own, so it does not scroll with the list.
@@ -213,7 +212,7 @@ public class FacebookFriendsBrowser: UIObject
 		// put text in the middle top of the mid paper
 		pDispRect.x = (26 + pTaskMgrScript.GetUIPlatformOffsetX()) * TaskManagerScript.uiScaleFactor.x;
 		pDispRect.y = (200 + 60) * TaskManagerScript.uiScaleFactor.y;
-		pDispRect.width = ((Texture)pTaskMgrScript.paperMiddle).width * TaskManagerScript.uiScaleFactor.x;
+		pDispRect.width = pTaskMgrScript.paperMiddle.width * TaskManagerScript.uiScaleFactor.x;
 		pDispRect.height = (fPaperMiddleHeight) * TaskManagerScript.uiScaleFactor.y;
 		
 		pPopupText = new UITextObject(pDispRect, "", TextStyle.DROP_SHADOW, false);		// use normal text
@@ -224,7 +223,7 @@ public class FacebookFriendsBrowser: UIObject
 		pDispRect.height = 50 * TaskManagerScript.uiScaleFactor.y;
 		// Yes sits at two thirds of the paper width and No at one third, each centred on that
 		// point.
-		pDispRect.x = ((26 + pTaskMgrScript.GetUIPlatformOffsetX() + ((Texture)pTaskMgrScript.paperMiddle).width/3*2) * TaskManagerScript.uiScaleFactor.x) - (pDispRect.width/2);
+		pDispRect.x = ((26 + pTaskMgrScript.GetUIPlatformOffsetX() + pTaskMgrScript.paperMiddle.width/3*2) * TaskManagerScript.uiScaleFactor.x) - (pDispRect.width/2);
 		pDispRect.y = ((200 + 250) * TaskManagerScript.uiScaleFactor.y);
 	
 		style = pDispRect;
@@ -233,7 +232,7 @@ public class FacebookFriendsBrowser: UIObject
 
 		pDispRect.width = 160 * TaskManagerScript.uiScaleFactor.x;
 		pDispRect.height = 50 * TaskManagerScript.uiScaleFactor.y;
-		pDispRect.x = ((26 + pTaskMgrScript.GetUIPlatformOffsetX() + ((Texture)pTaskMgrScript.paperMiddle).width/3) * TaskManagerScript.uiScaleFactor.x) - (pDispRect.width/2);
+		pDispRect.x = ((26 + pTaskMgrScript.GetUIPlatformOffsetX() + pTaskMgrScript.paperMiddle.width/3) * TaskManagerScript.uiScaleFactor.x) - (pDispRect.width/2);
 		pDispRect.y = ((200 + 250) * TaskManagerScript.uiScaleFactor.y);
 
 		style = pDispRect;
@@ -251,12 +250,12 @@ public class FacebookFriendsBrowser: UIObject
 	}	
 	
 	/// <summary>
-	/// Two rows fit per mid section, so this returns ceil(iNumber / 2) using integer division. The
-	/// *2 and /2 cancel out. For example, 14 gives 7, 3 gives 2, and 0 gives 0.
+	/// Two rows fit per mid section, so this returns ceil(iNumber / 2) using integer division. For
+	/// example, 14 gives 7, 3 gives 2, and 0 gives 0.
 	/// </summary>
 	public virtual int GetMidSectionsForFriendNumber(int iNumber)
 	{
-		return (int)((int)((int)((int)((int)((int)((int)(iNumber + 1)*(int)2)/(int)2)/(int)2))));
+		return (iNumber + 1)/2;
 	}
 
 	/// <summary>
@@ -311,7 +310,7 @@ public class FacebookFriendsBrowser: UIObject
 
 		// Picture linking starts only after fImageLinkTimeOut seconds on the new page. The
 		// in-flight count is reset because the old page's requests are no longer tracked.
-		fLinkTimer = (float)fImageLinkTimeOut;
+		fLinkTimer = fImageLinkTimeOut;
 		bSetupPage = true;
 		iGettingImages = 0;
 	}
@@ -335,14 +334,14 @@ public class FacebookFriendsBrowser: UIObject
 		// Determine the display size and calculate the mid sections etc
 		int iMidSections = GetMidSectionsForFriendNumber(this.iPageFriendEndIndex - this.iPageFriendStartIndex);
 		pPaperBackground.ReSize(pTaskMgrScript.paperTop, pTaskMgrScript.paperMiddle, pTaskMgrScript.paperBottom, iMidSections);
-		float fHeight = ((Texture)pTaskMgrScript.paperTop).height + (iMidSections * fPaperMiddleHeight) + ((Texture)pTaskMgrScript.paperBottom).height;
+		float fHeight = pTaskMgrScript.paperTop.height + (iMidSections * fPaperMiddleHeight) + pTaskMgrScript.paperBottom.height;
 		pScreenCollection.SetSize(new Rect(0,0,Screen.width, fHeight * TaskManagerScript.uiScaleFactor.y * 1.1f));
 		
 		for(int i=iPageFriendStartIndex;i<iPageFriendStartIndex+iNumberOfFriendsPerPage;i++)
 		{
 			Rect pDispRect = new Rect();			
 			pDispRect.x = pTaskMgrScript.GetUIPositionOffsetX() + (70 + pTaskMgrScript.GetUIPlatformOffsetX()) * TaskManagerScript.uiScaleFactor.x;			
-			pDispRect.y = 10 + pScreenCollection.m_positionOffset.y + (((Texture)pTaskMgrScript.paperTop).height + fFriendSpacing + ((fFriendSize + fFriendSpacing) * (i - iPageFriendStartIndex))) * TaskManagerScript.uiScaleFactor.y;		// + midSection size
+			pDispRect.y = 10 + pScreenCollection.m_positionOffset.y + (pTaskMgrScript.paperTop.height + fFriendSpacing + ((fFriendSize + fFriendSpacing) * (i - iPageFriendStartIndex))) * TaskManagerScript.uiScaleFactor.y;		// + midSection size
 			pDispRect.width = fFriendSize * TaskManagerScript.uiScaleFactor.x;
 			pDispRect.height = fFriendSize * TaskManagerScript.uiScaleFactor.y;
 			// Clearing the flag lets LinkImages fill this slot's picture again.
@@ -396,25 +395,24 @@ public class FacebookFriendsBrowser: UIObject
 			if((bUsedFriendImage[i - iPageFriendStartIndex] == false) && (SocialLibPlugin.SL_HaveFacebookFriendProfilePic(i) == 1))
 			{			
 				// Resize the image area so we don't distord, while keeping it square.
-				float fImageMaxSize = (float) (fFriendSize * TaskManagerScript.uiScaleFactor.y);
+				float fImageMaxSize = fFriendSize * TaskManagerScript.uiScaleFactor.y;
 				
 				Rect pDispRect = new Rect();
 				pDispRect.x = pTaskMgrScript.GetUIPositionOffsetX() + (70 + pTaskMgrScript.GetUIPlatformOffsetX()) * TaskManagerScript.uiScaleFactor.x;
-				pDispRect.y = 10 + pScreenCollection.m_positionOffset.y + (((Texture)pTaskMgrScript.paperTop).height + fFriendSpacing + ((fFriendSize + fFriendSpacing) * (i - iPageFriendStartIndex))) * TaskManagerScript.uiScaleFactor.y;		// + midSection size
+				pDispRect.y = 10 + pScreenCollection.m_positionOffset.y + (pTaskMgrScript.paperTop.height + fFriendSpacing + ((fFriendSize + fFriendSpacing) * (i - iPageFriendStartIndex))) * TaskManagerScript.uiScaleFactor.y;		// + midSection size
 				pDispRect.width = fFriendSize * TaskManagerScript.uiScaleFactor.x;
 				pDispRect.height = fFriendSize * TaskManagerScript.uiScaleFactor.y;
 
 				// Get the image
-				byte[] bPicBytes = null;
-				bPicBytes = new byte[SocialLibPlugin.SL_GetFacebookFriendProfilePicPNGByteSize(i)];
+				byte[] bPicBytes = new byte[SocialLibPlugin.SL_GetFacebookFriendProfilePicPNGByteSize(i)];
 				
 				float fPicWidth = 0;
 				float fPicHeight = 0;
 				// If the PNG copy fails, the picture is treated as square at full size.
 				if(SocialLibPlugin.SL_GetFacebookFriendProfilePicPNG(i, bPicBytes) == 1)
 				{
-					fPicWidth = (float) SocialLibPlugin.SL_GetFacebookFriendProfilePicPNGWidth(i);
-					fPicHeight = (float) SocialLibPlugin.SL_GetFacebookFriendProfilePicPNGHeight(i);
+					fPicWidth = SocialLibPlugin.SL_GetFacebookFriendProfilePicPNGWidth(i);
+					fPicHeight = SocialLibPlugin.SL_GetFacebookFriendProfilePicPNGHeight(i);
 				}
 				else
 				{
@@ -423,16 +421,16 @@ public class FacebookFriendsBrowser: UIObject
 				}
 				
 				// Calculate the ratios.
-				float fWidthRatio = (float) fPicWidth/fPicHeight;
-				float fHeightRatio = (float) fPicHeight/fPicWidth;
+				float fWidthRatio = fPicWidth/fPicHeight;
+				float fHeightRatio = fPicHeight/fPicWidth;
 				if (fPicWidth > fPicHeight)
 				{
-					pDispRect.height = (float) fImageMaxSize * fHeightRatio;
+					pDispRect.height = fImageMaxSize * fHeightRatio;
 					pDispRect.y = pDispRect.y + ((fImageMaxSize - pDispRect.height)/2f);
 				}
 				else
 				{
-					pDispRect.width = (float) fImageMaxSize * fWidthRatio;
+					pDispRect.width = fImageMaxSize * fWidthRatio;
 					pDispRect.x = pDispRect.x + ((fImageMaxSize - pDispRect.width)/2f);
 				}
 				// Set the picture in the button.
@@ -520,7 +518,7 @@ public class FacebookFriendsBrowser: UIObject
 								{
 									// The popup text is rebuilt from the template each time, so
 									// the placeholder stays available in sConfirmDialogText.
-									sTokenizedDialogText = sConfirmDialogText.Replace("%FB_NAME%", SocialLibPlugin.SL_GetFacebookFriendName((int) i));
+									sTokenizedDialogText = sConfirmDialogText.Replace("%FB_NAME%", SocialLibPlugin.SL_GetFacebookFriendName(i));
 									pPopupText.SetText(sTokenizedDialogText);
 									bShowingConfirmDialog = true;
 								}
@@ -626,10 +624,10 @@ public class FacebookFriendsBrowser: UIObject
 		{			
 			// Grey out the screen behind the browser
 			Rect dispRect = new Rect();
-			dispRect.x = (float) 0;
-			dispRect.y = (float) 0;
-			dispRect.width = (float) Screen.width;
-			dispRect.height = (float) Screen.height;
+			dispRect.x = 0;
+			dispRect.y = 0;
+			dispRect.width = Screen.width;
+			dispRect.height = Screen.height;
 			
 			Color greyOutColour = new Color();
 			greyOutColour.r = 1;
@@ -650,12 +648,12 @@ public class FacebookFriendsBrowser: UIObject
 				
 				// Draw a grey line at the bottom of each button
 				Rect lineDraw = new Rect();
-				lineDraw.width = (float) fDispW * 0.4f;
+				lineDraw.width = fDispW * 0.4f;
 				lineDraw.height = 4 * TaskManagerScript.uiScaleFactor.y;
 				lineDraw.x = fDispX + (fDispW * 0.3f); 
 				// Each divider sits centred in the spacing below row i, one row pitch further down
 				// than that row's top.
-				lineDraw.y = 10 + pScreenCollection.m_positionOffset.y + (((Texture)pTaskMgrScript.paperTop).height + ((fFriendSpacing * .5f) - (lineDraw.height * .5f)) + ((fFriendSize + fFriendSpacing) * (i + 1 - iPageFriendStartIndex))) * TaskManagerScript.uiScaleFactor.y;
+				lineDraw.y = 10 + pScreenCollection.m_positionOffset.y + (pTaskMgrScript.paperTop.height + ((fFriendSpacing * .5f) - (lineDraw.height * .5f)) + ((fFriendSize + fFriendSpacing) * (i + 1 - iPageFriendStartIndex))) * TaskManagerScript.uiScaleFactor.y;
 				Graphics.DrawTexture(lineDraw, pGreyOutTexture, lineDraw, 0, 0, 0, 0, greyOutColour);
 			}			
 		}
@@ -667,10 +665,10 @@ public class FacebookFriendsBrowser: UIObject
 		{			
 			// Grey out the screen behind the dialog
 			Rect dispRect = new Rect();
-			dispRect.x = (float) 0;
-			dispRect.y = (float) 0;
-			dispRect.width = (float) Screen.width;
-			dispRect.height = (float) Screen.height;
+			dispRect.x = 0;
+			dispRect.y = 0;
+			dispRect.width = Screen.width;
+			dispRect.height = Screen.height;
 			
 			Color greyOutColour = new Color();
 			greyOutColour.r = 1;
