@@ -680,10 +680,10 @@ public class GUIOnlineLobbyScript : MonoBehaviour
          				// This rect is worked out but not passed on. The popup places itself by
          				// its size value.
          				Rect tempRect = default(Rect);
-						tempRect.x = (taskMgrScript.UIWidth /2f) - (((Texture)stickerOnline).width/2f)*TaskManagerScript.uiScaleFactor.x;
+						tempRect.x = (taskMgrScript.UIWidth /2f) - (stickerOnline.width/2f)*TaskManagerScript.uiScaleFactor.x;
 						tempRect.y = 316*TaskManagerScript.uiScaleFactor.y;
-						tempRect.width = ((Texture)stickerOnline).width*TaskManagerScript.uiScaleFactor.x;
-						tempRect.height = ((Texture)stickerOnline).height*TaskManagerScript.uiScaleFactor.y;
+						tempRect.width = stickerOnline.width*TaskManagerScript.uiScaleFactor.x;
+						tempRect.height = stickerOnline.height*TaskManagerScript.uiScaleFactor.y;
 							
 						parentScript.DefinePopup(PopupMessageType.FINDING_OPPONENT, "Finding " + opponentString + "...", PopupType.NOTICE, PopupSize.SMALL );
 						
@@ -1315,16 +1315,16 @@ public class GUIOnlineLobbyScript : MonoBehaviour
 		//Title
 		tempRect.x = (34f + taskMgrScript.GetUIPlatformOffsetX())*TaskManagerScript.uiScaleFactor.x;
 		tempRect.y = 22f*TaskManagerScript.uiScaleFactor.y;
-		tempRect.width = ((Texture)onlineTexture).width*TaskManagerScript.uiScaleFactor.x;
-		tempRect.height = ((Texture)onlineTexture).height*TaskManagerScript.uiScaleFactor.y;
+		tempRect.width = onlineTexture.width*TaskManagerScript.uiScaleFactor.x;
+		tempRect.height = onlineTexture.height*TaskManagerScript.uiScaleFactor.y;
 		titleObject = new UITextureObject(tempRect, onlineTexture);	
 		titleObject.m_rotation = -10;
 		
 		//new game arrow sticker
 		tempRect.x = (171 + taskMgrScript.GetUIPlatformOffsetX())*TaskManagerScript.uiScaleFactor.x;
 		tempRect.y = 24*TaskManagerScript.uiScaleFactor.y;
-		tempRect.width = ((Texture)stickerOnline).width*TaskManagerScript.uiScaleFactor.x;
-		tempRect.height = ((Texture)stickerOnline).height*TaskManagerScript.uiScaleFactor.y;
+		tempRect.width = stickerOnline.width*TaskManagerScript.uiScaleFactor.x;
+		tempRect.height = stickerOnline.height*TaskManagerScript.uiScaleFactor.y;
 		titleStickerObject = new UITextureObject(tempRect, stickerOnline);
 
 		backgroundPaper = new UIPaperObject[5];
@@ -1333,8 +1333,8 @@ public class GUIOnlineLobbyScript : MonoBehaviour
 		//back button
 		backButtonPosition.x = (4f + taskMgrScript.GetUIPlatformOffsetX())*TaskManagerScript.uiScaleFactor.x;
 		backButtonPosition.y = 865*TaskManagerScript.uiScaleFactor.y;
-		backButtonPosition.width = ((Texture)taskMgrScript.buttonBack).width*TaskManagerScript.uiScaleFactor.x;
-		backButtonPosition.height = ((Texture)taskMgrScript.buttonBack).height*TaskManagerScript.uiScaleFactor.y;
+		backButtonPosition.width = taskMgrScript.buttonBack.width*TaskManagerScript.uiScaleFactor.x;
+		backButtonPosition.height = taskMgrScript.buttonBack.height*TaskManagerScript.uiScaleFactor.y;
 		
 		//set up back button to fit into proper iPad/iPhone position
 		backButtonPosition.y += taskMgrScript.GetUIPositionOffsetY();
@@ -1355,8 +1355,8 @@ public class GUIOnlineLobbyScript : MonoBehaviour
 		//new game button
 		tempRect.x = (472 + taskMgrScript.GetUIPlatformOffsetX())*TaskManagerScript.uiScaleFactor.x;
 		tempRect.y = 32*TaskManagerScript.uiScaleFactor.y;
-		tempRect.width = ((Texture)newGameButtonTexture).width*TaskManagerScript.uiScaleFactor.x;
-		tempRect.height = ((Texture)newGameButtonTexture).height*TaskManagerScript.uiScaleFactor.y;
+		tempRect.width = newGameButtonTexture.width*TaskManagerScript.uiScaleFactor.x;
+		tempRect.height = newGameButtonTexture.height*TaskManagerScript.uiScaleFactor.y;
 		newGameStartButton = new UIButtonObject(
 			tempRect, 
 			tempRect,
@@ -1392,8 +1392,8 @@ public class GUIOnlineLobbyScript : MonoBehaviour
 		
 		tempRect.x = (26f + taskMgrScript.GetUIPlatformOffsetX())*TaskManagerScript.uiScaleFactor.x;
 		tempRect.y = (43f + swampLandHeight)*TaskManagerScript.uiScaleFactor.y;
-		tempRect.width = ((Texture)taskMgrScript.paperTop).width*TaskManagerScript.uiScaleFactor.x;
-		tempRect.height = ((Texture)taskMgrScript.paperTop).height*TaskManagerScript.uiScaleFactor.y;
+		tempRect.width = taskMgrScript.paperTop.width*TaskManagerScript.uiScaleFactor.x;
+		tempRect.height = taskMgrScript.paperTop.height*TaskManagerScript.uiScaleFactor.y;
 		backgroundPaper[0] = new UIPaperObject(tempRect, columns, 0, taskMgrScript.paperTop, taskMgrScript.paperMiddle, taskMgrScript.paperBottom, true);
 		
 		// The paper keeps the search layout if SetupScreen runs again while manual search is open.
@@ -1404,8 +1404,8 @@ public class GUIOnlineLobbyScript : MonoBehaviour
 		
 		tempRect.x = (152 + taskMgrScript.GetUIPlatformOffsetX())*TaskManagerScript.uiScaleFactor.x;
 		tempRect.y = (24 + swampLandHeight)*TaskManagerScript.uiScaleFactor.y;
-		tempRect.width = ((Texture)taskMgrScript.headerSticker).width*TaskManagerScript.uiScaleFactor.x;
-		tempRect.height = ((Texture)taskMgrScript.headerSticker).height*TaskManagerScript.uiScaleFactor.y;
+		tempRect.width = taskMgrScript.headerSticker.width*TaskManagerScript.uiScaleFactor.x;
+		tempRect.height = taskMgrScript.headerSticker.height*TaskManagerScript.uiScaleFactor.y;
 		headerSticker[0] = new UIHeaderStickerObject(tempRect, -4.4f, taskMgrScript.headerSticker, "Create Game");
 		
 		// The second sheet ("Invite Friends") with the contacts and social-network options shows
@@ -1415,15 +1415,15 @@ public class GUIOnlineLobbyScript : MonoBehaviour
 			
 			tempRect.x = (26f + taskMgrScript.GetUIPlatformOffsetX())*TaskManagerScript.uiScaleFactor.x;
 			tempRect.y = 500f*TaskManagerScript.uiScaleFactor.y;
-			tempRect.width = ((Texture)taskMgrScript.paperTop).width*TaskManagerScript.uiScaleFactor.x;
-			tempRect.height = ((Texture)taskMgrScript.paperTop).height*TaskManagerScript.uiScaleFactor.y;
+			tempRect.width = taskMgrScript.paperTop.width*TaskManagerScript.uiScaleFactor.x;
+			tempRect.height = taskMgrScript.paperTop.height*TaskManagerScript.uiScaleFactor.y;
 			backgroundPaper[4] = new UIPaperObject(tempRect, columns, 0, taskMgrScript.paperTop, taskMgrScript.paperMiddle, taskMgrScript.paperBottom, true);
 			backgroundPaper[4].SetMidSectionHeight(SEARCH_NORMAL_HEIGHT*TaskManagerScript.uiScaleFactor.y);
 				
 			tempRect.x = (152 + taskMgrScript.GetUIPlatformOffsetX())*TaskManagerScript.uiScaleFactor.x;
 			tempRect.y = 482f*TaskManagerScript.uiScaleFactor.y;
-			tempRect.width = ((Texture)taskMgrScript.headerSticker).width*TaskManagerScript.uiScaleFactor.x;
-			tempRect.height = ((Texture)taskMgrScript.headerSticker).height*TaskManagerScript.uiScaleFactor.y;
+			tempRect.width = taskMgrScript.headerSticker.width*TaskManagerScript.uiScaleFactor.x;
+			tempRect.height = taskMgrScript.headerSticker.height*TaskManagerScript.uiScaleFactor.y;
 			headerSticker[4] = new UIHeaderStickerObject(tempRect, -4.4f, taskMgrScript.headerSticker, "Invite Friends");
 		}
 		
@@ -1541,10 +1541,10 @@ public class GUIOnlineLobbyScript : MonoBehaviour
 		}
 		
 		//manual search button
-		tempRect.x = backgroundPaper[0].m_position.x + backgroundPaper[0].m_position.width/2f - (((Texture)searchButtonTexture).width*TaskManagerScript.uiScaleFactor.x)/2f;
+		tempRect.x = backgroundPaper[0].m_position.x + backgroundPaper[0].m_position.width/2f - (searchButtonTexture.width*TaskManagerScript.uiScaleFactor.x)/2f;
 		tempRect.y = (404 + swampLandHeight)*TaskManagerScript.uiScaleFactor.y;
-		tempRect.width = ((Texture)searchButtonTexture).width*TaskManagerScript.uiScaleFactor.x;
-		tempRect.height = ((Texture)searchButtonTexture).height*TaskManagerScript.uiScaleFactor.y;
+		tempRect.width = searchButtonTexture.width*TaskManagerScript.uiScaleFactor.x;
+		tempRect.height = searchButtonTexture.height*TaskManagerScript.uiScaleFactor.y;
 		manualSearchButton = new UIButtonObject(tempRect, tempRect,
 				0, string.Empty, TextStyle.DROP_SHADOW, searchButtonTexture, shakeTime, 0, new Vector2(1f, 1f) );
 		
@@ -1618,14 +1618,14 @@ public class GUIOnlineLobbyScript : MonoBehaviour
 		
 		tempRect.x = (123 + taskMgrScript.GetUIPlatformOffsetX())*TaskManagerScript.uiScaleFactor.x;
 		tempRect.y = 183*TaskManagerScript.uiScaleFactor.y;
-		tempRect.width = ((Texture)stickerArrow).width*TaskManagerScript.uiScaleFactor.x;
-		tempRect.height  = ((Texture)stickerArrow).height*TaskManagerScript.uiScaleFactor.y;
+		tempRect.width = stickerArrow.width*TaskManagerScript.uiScaleFactor.x;
+		tempRect.height  = stickerArrow.height*TaskManagerScript.uiScaleFactor.y;
 		newGameArrorwObject = new UITextureObject(tempRect, stickerArrow);
 		newGameArrorwObject.SetEnabled(false);
 		
 	    tempRect.x = (26 + taskMgrScript.GetUIPlatformOffsetX())*TaskManagerScript.uiScaleFactor.x;
 		tempRect.y = 183*TaskManagerScript.uiScaleFactor.y;
-		tempRect.width = ((Texture)taskMgrScript.paperTop).width*TaskManagerScript.uiScaleFactor.x;
+		tempRect.width = taskMgrScript.paperTop.width*TaskManagerScript.uiScaleFactor.x;
 		tempRect.height = userDetailsRowHeight;
 		userDetailsPaper = new UIPaperObject(tempRect, 1, 0, taskMgrScript.paperMiddle);
 		// curPosY adds up section heights here but is not read after this method.
@@ -1660,11 +1660,11 @@ public class GUIOnlineLobbyScript : MonoBehaviour
 		//my turn
 		tempRect.x = (26 + taskMgrScript.GetUIPlatformOffsetX())*TaskManagerScript.uiScaleFactor.x;
 		tempRect.y = tempRect.y + sectionSpacing;
-		tempRect.width = ((Texture)taskMgrScript.paperTop).width*TaskManagerScript.uiScaleFactor.x;
-		tempRect.height = ((Texture)taskMgrScript.paperTop).height*TaskManagerScript.uiScaleFactor.y;
+		tempRect.width = taskMgrScript.paperTop.width*TaskManagerScript.uiScaleFactor.x;
+		tempRect.height = taskMgrScript.paperTop.height*TaskManagerScript.uiScaleFactor.y;
         // Number of middle strips to fit every possible row. Example at scale 1 with a limit of 5
         // and a 52-unit strip: (146+10)*5/52 = 15 strips. It never goes below 1.
-        lines = (int)((rowHeight + rowSpacing)*(onlineMgrScript.MAX_ACTIVE_ONLINE_GAMES)/(((Texture)taskMgrScript.paperMiddle).height*TaskManagerScript.uiScaleFactor.y));
+        lines = (int)((rowHeight + rowSpacing)*(onlineMgrScript.MAX_ACTIVE_ONLINE_GAMES)/(taskMgrScript.paperMiddle.height*TaskManagerScript.uiScaleFactor.y));
 		lines = Mathf.Max(lines, 1);
 		backgroundPaper[1] = new UIPaperObject(tempRect, lines, 0, taskMgrScript.paperTop, taskMgrScript.paperMiddle, taskMgrScript.paperBottom, true);
 		backgroundPaper[1].SetEnabled(false);
@@ -1673,8 +1673,8 @@ public class GUIOnlineLobbyScript : MonoBehaviour
 		
 		tempRect.x = (104 + taskMgrScript.GetUIPlatformOffsetX())*TaskManagerScript.uiScaleFactor.x;
 		tempRect.y = tempRect.y - headerStickerOffset;
-		tempRect.width = ((Texture)taskMgrScript.headerSticker).width*TaskManagerScript.uiScaleFactor.x;
-		tempRect.height = ((Texture)taskMgrScript.headerSticker).height*TaskManagerScript.uiScaleFactor.y;
+		tempRect.width = taskMgrScript.headerSticker.width*TaskManagerScript.uiScaleFactor.x;
+		tempRect.height = taskMgrScript.headerSticker.height*TaskManagerScript.uiScaleFactor.y;
 		headerSticker[1] = new UIHeaderStickerObject(tempRect, 4.4f, taskMgrScript.headerSticker, "Your Turn");
 		headerSticker[1].SetEnabled(false);
 		
@@ -1687,9 +1687,9 @@ public class GUIOnlineLobbyScript : MonoBehaviour
 		//their turn
 		tempRect.x = (26 + taskMgrScript.GetUIPlatformOffsetX())*TaskManagerScript.uiScaleFactor.x;	
 		tempRect.y = backgroundPaper[1].m_position.y + backgroundPaper[1].GetTotalHeight() + sectionSpacing;
-		tempRect.width = ((Texture)taskMgrScript.paperTop).width*TaskManagerScript.uiScaleFactor.x;
-		tempRect.height = ((Texture)taskMgrScript.paperTop).height*TaskManagerScript.uiScaleFactor.y;
-        lines = (int)((rowHeight + rowSpacing)*(onlineMgrScript.MAX_ACTIVE_ONLINE_GAMES)/(((Texture)taskMgrScript.paperMiddle).height*TaskManagerScript.uiScaleFactor.y));
+		tempRect.width = taskMgrScript.paperTop.width*TaskManagerScript.uiScaleFactor.x;
+		tempRect.height = taskMgrScript.paperTop.height*TaskManagerScript.uiScaleFactor.y;
+        lines = (int)((rowHeight + rowSpacing)*(onlineMgrScript.MAX_ACTIVE_ONLINE_GAMES)/(taskMgrScript.paperMiddle.height*TaskManagerScript.uiScaleFactor.y));
 		lines = Mathf.Max(lines, 1);
 		backgroundPaper[2] = new UIPaperObject(tempRect, lines, 0, taskMgrScript.paperTop, taskMgrScript.paperMiddle, taskMgrScript.paperBottom, true);
 		backgroundPaper[2].SetEnabled(false);
@@ -1698,8 +1698,8 @@ public class GUIOnlineLobbyScript : MonoBehaviour
 		
 		tempRect.x = (264 + taskMgrScript.GetUIPlatformOffsetX())*TaskManagerScript.uiScaleFactor.x;
 		tempRect.y = tempRect.y - 19 * TaskManagerScript.uiScaleFactor.y;
-		tempRect.width = ((Texture)taskMgrScript.headerSticker).width*TaskManagerScript.uiScaleFactor.x;
-		tempRect.height = ((Texture)taskMgrScript.headerSticker).height*TaskManagerScript.uiScaleFactor.y;
+		tempRect.width = taskMgrScript.headerSticker.width*TaskManagerScript.uiScaleFactor.x;
+		tempRect.height = taskMgrScript.headerSticker.height*TaskManagerScript.uiScaleFactor.y;
 		headerSticker[2] = new UIHeaderStickerObject(tempRect, -4.4f, taskMgrScript.headerSticker, "Their Turn");
 		headerSticker[2].SetEnabled(false);
 		
@@ -1712,9 +1712,9 @@ public class GUIOnlineLobbyScript : MonoBehaviour
 		//previous games
 		tempRect.x = (26 + taskMgrScript.GetUIPlatformOffsetX())*TaskManagerScript.uiScaleFactor.x;
 		tempRect.y = backgroundPaper[2].m_position.y + backgroundPaper[2].GetTotalHeight() + sectionSpacing;
-		tempRect.width = ((Texture)taskMgrScript.paperTop).width*TaskManagerScript.uiScaleFactor.x;
-		tempRect.height = ((Texture)taskMgrScript.paperTop).height*TaskManagerScript.uiScaleFactor.y;
-		lines = (int)((historyRowHeight + rowSpacing)*(onlineMgrScript.MAX_ACTIVE_ONLINE_GAMES)/(((Texture)taskMgrScript.paperMiddle).height*TaskManagerScript.uiScaleFactor.y));
+		tempRect.width = taskMgrScript.paperTop.width*TaskManagerScript.uiScaleFactor.x;
+		tempRect.height = taskMgrScript.paperTop.height*TaskManagerScript.uiScaleFactor.y;
+		lines = (int)((historyRowHeight + rowSpacing)*(onlineMgrScript.MAX_ACTIVE_ONLINE_GAMES)/(taskMgrScript.paperMiddle.height*TaskManagerScript.uiScaleFactor.y));
 		lines = Mathf.Max(lines, 1);
 		backgroundPaper[3] = new UIPaperObject(tempRect, lines, 0, taskMgrScript.paperTop, taskMgrScript.paperMiddle, taskMgrScript.paperBottom, true);
 		backgroundPaper[3].SetEnabled(false);
@@ -1723,8 +1723,8 @@ public class GUIOnlineLobbyScript : MonoBehaviour
 		
 		tempRect.x = (152 + taskMgrScript.GetUIPlatformOffsetX())*TaskManagerScript.uiScaleFactor.x;
 		tempRect.y = tempRect.y - 19 * TaskManagerScript.uiScaleFactor.y;
-		tempRect.width = ((Texture)taskMgrScript.headerSticker).width*TaskManagerScript.uiScaleFactor.x;
-		tempRect.height = ((Texture)taskMgrScript.headerSticker).height*TaskManagerScript.uiScaleFactor.y;
+		tempRect.width = taskMgrScript.headerSticker.width*TaskManagerScript.uiScaleFactor.x;
+		tempRect.height = taskMgrScript.headerSticker.height*TaskManagerScript.uiScaleFactor.y;
 		headerSticker[3] = new UIHeaderStickerObject(tempRect, 4.4f, taskMgrScript.headerSticker, "History");
 		headerSticker[3].SetEnabled(false);
 		
@@ -2311,7 +2311,7 @@ public class GUIOnlineLobbyScript : MonoBehaviour
 		if(tempBGTexture)
 		{
 			if(Event.current.type.Equals(EventType.Repaint))
-				Graphics.DrawTexture(new Rect(0f, 0f, ((Texture)tempBGTexture).width*TaskManagerScript.uiScaleFactor.x, ((Texture)tempBGTexture).height*TaskManagerScript.uiScaleFactor.y), tempBGTexture);
+				Graphics.DrawTexture(new Rect(0f, 0f, tempBGTexture.width*TaskManagerScript.uiScaleFactor.x, tempBGTexture.height*TaskManagerScript.uiScaleFactor.y), tempBGTexture);
 		}
 		else
 		{
@@ -2334,7 +2334,7 @@ public class GUIOnlineLobbyScript : MonoBehaviour
 		if(tempBGTexture)
 		{
 			if(Event.current.type.Equals(EventType.Repaint))
-				Graphics.DrawTexture(new Rect(0f, 0f, ((Texture)tempBGTexture).width*TaskManagerScript.uiScaleFactor.x, ((Texture)tempBGTexture).height*TaskManagerScript.uiScaleFactor.y), tempBGTexture);
+				Graphics.DrawTexture(new Rect(0f, 0f, tempBGTexture.width*TaskManagerScript.uiScaleFactor.x, tempBGTexture.height*TaskManagerScript.uiScaleFactor.y), tempBGTexture);
 		}
 		else
 		{
@@ -2834,7 +2834,7 @@ public class GUIOnlineLobbyScript : MonoBehaviour
 		
 		// Example at scale 1 with three games and a 52-unit strip: ((146+10)*3 + 120)/52 = 588/52,
 		// truncated to 11 strips.
-		tempLines = (int)(((rowHeight + rowSpacing) * numberGamesTheirTurn + topSectionOffset)/(((Texture)taskMgrScript.paperMiddle).height*TaskManagerScript.uiScaleFactor.y));
+		tempLines = (int)(((rowHeight + rowSpacing) * numberGamesTheirTurn + topSectionOffset)/(taskMgrScript.paperMiddle.height*TaskManagerScript.uiScaleFactor.y));
 		tempLines = Mathf.Max(tempLines, 1);
 		backgroundPaper[2].ReSize(taskMgrScript.paperTop, taskMgrScript.paperMiddle, taskMgrScript.paperBottom,
 			tempLines);
@@ -2846,7 +2846,7 @@ public class GUIOnlineLobbyScript : MonoBehaviour
 		
 		// This formula has no top offset, unlike the other two sections. Each history row uses the
 		// taller 186-unit height.
-		tempLines = (int)((historyRowHeight + rowSpacing) * numberPreviousGames/(((Texture)taskMgrScript.paperMiddle).height*TaskManagerScript.uiScaleFactor.y));
+		tempLines = (int)((historyRowHeight + rowSpacing) * numberPreviousGames/(taskMgrScript.paperMiddle.height*TaskManagerScript.uiScaleFactor.y));
 		tempLines = Mathf.Max(tempLines, 1);
 		backgroundPaper[3].ReSize(taskMgrScript.paperTop, taskMgrScript.paperMiddle, taskMgrScript.paperBottom,
 			tempLines);
@@ -2861,7 +2861,7 @@ public class GUIOnlineLobbyScript : MonoBehaviour
 		if(onlineMgrScript.GetFindRandomOpponentInProgress())
 		    totaLineHeight += rowHeight;
 	
-		tempLines = (int)(totaLineHeight/(((Texture)taskMgrScript.paperMiddle).height*TaskManagerScript.uiScaleFactor.y));
+		tempLines = (int)(totaLineHeight/(taskMgrScript.paperMiddle.height*TaskManagerScript.uiScaleFactor.y));
 		tempLines = Mathf.Max(tempLines, 1);
 		backgroundPaper[1].ReSize(taskMgrScript.paperTop, taskMgrScript.paperMiddle, taskMgrScript.paperBottom,
 			tempLines);

@@ -74,7 +74,7 @@ public class MenuControllerScript : MonoBehaviour
 		popupMessageType = messageType;
 		popupType = type;
 		popupDuration = POPUP_DURATION;
-		popupPaper = new UIPaperObject(new Rect(x * scale.x, y * scale.y, ((Texture)taskMgrScript.paperTop).width * scale.x, ((Texture)taskMgrScript.paperTop).height * scale.y), 1, 0f, taskMgrScript.paperTop, taskMgrScript.paperMiddle, taskMgrScript.paperBottom, true);
+		popupPaper = new UIPaperObject(new Rect(x * scale.x, y * scale.y, taskMgrScript.paperTop.width * scale.x, taskMgrScript.paperTop.height * scale.y), 1, 0f, taskMgrScript.paperTop, taskMgrScript.paperMiddle, taskMgrScript.paperBottom, true);
 		popupPaper.SetMidSectionHeight(midHeight * scale.y);
 		popupText = new UITextObject(new Rect((x + 20f) * scale.x, (y + 80f) * scale.y, 548f * scale.x, ((type == PopupType.SELECTION) ? 60f : midHeight) * scale.y), (message != null) ? message : GetDefaultMessage(messageType), TextStyle.BLACK, false);
 		okButton = NewButton("OK", x + 214f, buttonY, 160f);

@@ -22,12 +22,12 @@ public class UIPaperObject : UIObject
 	/// </summary>
 	public UIPaperObject(Rect position, int midSections, float rotation, Texture2D top, Texture2D middle, Texture2D bottom, bool shareTextures)
 	{
-		float scale = position.height / ((Texture)top).height;
+		float scale = position.height / top.height;
 		m_position = position;
 		m_rotation = rotation;
 		m_topHeight = position.height;
-		m_midSectionHeight = ((Texture)middle).height * scale;
-		m_bottomHeight = ((Texture)bottom).height * scale;
+		m_midSectionHeight = middle.height * scale;
+		m_bottomHeight = bottom.height * scale;
 		ReSize(top, middle, bottom, midSections);
 	}
 
