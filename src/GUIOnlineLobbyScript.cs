@@ -167,8 +167,7 @@ public class GUIOnlineLobbyScript : MonoBehaviour
 		// Time scale is put back to normal in case a previous scene left the game paused or
 		// slowed. Slide and shake animations depend on delta time.
 		Time.timeScale = 1f;
-		GameObject appController = null;
-		appController = GameObject.Find("ApplicationController");
+		GameObject appController = GameObject.Find("ApplicationController");
 		if(appController)
 		{
 			taskMgrScript = (TaskManagerScript)appController.GetComponent(typeof(TaskManagerScript));
@@ -232,8 +231,7 @@ public class GUIOnlineLobbyScript : MonoBehaviour
 		
 		// The achievement popup object is looked up again every frame because it can appear or
 		// disappear at any time. OnGUI draws it only while it exists.
-		GameObject AchievementPopupObj = null;
-		AchievementPopupObj = GameObject.Find("AchievementPopupObj");
+		GameObject AchievementPopupObj = GameObject.Find("AchievementPopupObj");
 		achievementPopupScript = null;
 		if(AchievementPopupObj)
 		{
@@ -289,8 +287,7 @@ public class GUIOnlineLobbyScript : MonoBehaviour
 					}
 					else
 					{
-						string tempStr = null;
-						tempStr = "Whoops, you have " + onlineMgrScript.MAX_ACTIVE_ONLINE_GAMES + " games running at the same time! Please retire from one to free up a slot.";
+						string tempStr = "Whoops, you have " + onlineMgrScript.MAX_ACTIVE_ONLINE_GAMES + " games running at the same time! Please retire from one to free up a slot.";
 						parentScript.DefinePopup(PopupMessageType.MAX_NUMBER_GAMES_REACHED, tempStr, PopupType.OKAY, PopupSize.MEDIUM );
 					}
 				}
@@ -434,9 +431,7 @@ public class GUIOnlineLobbyScript : MonoBehaviour
 	/// </summary>
 	public  void UpdateProcessContactListOpened()
 	{
-		ECLResult result;
-		
-		result = (ECLResult) CLLibPlugin.CL_GetTriggerOpenContactsResult();
+		ECLResult result = (ECLResult) CLLibPlugin.CL_GetTriggerOpenContactsResult();
 		
 		// Failure results are acknowledged so the plugin can accept a new request. Any other
 		// result, such as pending, leaves the flag set and is polled again next frame.
@@ -468,9 +463,7 @@ public class GUIOnlineLobbyScript : MonoBehaviour
 	/// </summary>
 	public  void UpdateProcessEmailClientOpened()
 	{
-		ECLResult result;
-		
-		result = (ECLResult) CLLibPlugin.CL_GetTriggerComposeMailResult();
+		ECLResult result = (ECLResult) CLLibPlugin.CL_GetTriggerComposeMailResult();
 		
 		if(result == ECLResult.RES_PENDING)
 			return;
@@ -788,8 +781,7 @@ public class GUIOnlineLobbyScript : MonoBehaviour
 		//Handle pending notifications.
 		if(onlineMgrScript.GetNumberPendingNotifications() > 0 && !parentScript.GetDisplayPopup())
 		{
-			PushStackEntry entry = null;
-			entry = onlineMgrScript.GetPendingPushNotification();
+			PushStackEntry entry = onlineMgrScript.GetPendingPushNotification();
 					
 			if(entry.m_type == PushNotificationType.RESIGNED_GAME)				
 				parentScript.DefinePopup(PopupMessageType.RESIGNED_GAME, entry.m_message, PopupType.OKAY, PopupSize.SMALL );
@@ -2398,16 +2390,13 @@ public class GUIOnlineLobbyScript : MonoBehaviour
 	/// </summary>
 	public void AddPlayerToFriendList(int gameID)
 	{
-		int playerID;
-		
-		playerID = onlineMgrScript.GetOpponentIDFromGameID(gameID);
+		int playerID = onlineMgrScript.GetOpponentIDFromGameID(gameID);
 		
 		if(playerID != -1 && !ProfileManager.HaveFriendID(playerID))
 		{
-			string messageString = null;
 			int i;
 			
-			messageString = onlineMgrScript.GetOpponentDisplayNameFromGameID(gameID) + " has been added to your Jenga Friends list.";
+			string messageString = onlineMgrScript.GetOpponentDisplayNameFromGameID(gameID) + " has been added to your Jenga Friends list.";
 			parentScript.DefinePopup(PopupMessageType.ADDED_FRIEND, messageString, PopupType.OKAY, PopupSize.SMALL );
 			
 			//remove friend from game
@@ -2490,8 +2479,6 @@ public class GUIOnlineLobbyScript : MonoBehaviour
 		string str = null;
 		if(autoFindForNewUser)
 		    str = "Finding your opponent...";
-		else
-            str = null;
 		parentScript.DefinePopup(PopupMessageType.RANDOM_GAME_REQUEST, str, PopupType.NOTICE, PopupSize.SMALL );
 	}
 	
@@ -2830,11 +2817,9 @@ public class GUIOnlineLobbyScript : MonoBehaviour
 	
 	public void SetTheirTurnSectionHeight()
 	{
-		int tempLines = 0;
-		
 		// Example at scale 1 with three games and a 52-unit strip: ((146+10)*3 + 120)/52 = 588/52,
 		// truncated to 11 strips.
-		tempLines = (int)(((rowHeight + rowSpacing) * numberGamesTheirTurn + topSectionOffset)/(taskMgrScript.paperMiddle.height*TaskManagerScript.uiScaleFactor.y));
+		int tempLines = (int)(((rowHeight + rowSpacing) * numberGamesTheirTurn + topSectionOffset)/(taskMgrScript.paperMiddle.height*TaskManagerScript.uiScaleFactor.y));
 		tempLines = Mathf.Max(tempLines, 1);
 		backgroundPaper[2].ReSize(taskMgrScript.paperTop, taskMgrScript.paperMiddle, taskMgrScript.paperBottom,
 			tempLines);
@@ -2842,11 +2827,9 @@ public class GUIOnlineLobbyScript : MonoBehaviour
 	
 	public  void SetPreviousGamesSectionHeight()
 	{
-		int tempLines = 0;
-		
 		// This formula has no top offset, unlike the other two sections. Each history row uses the
 		// taller 186-unit height.
-		tempLines = (int)((historyRowHeight + rowSpacing) * numberPreviousGames/(taskMgrScript.paperMiddle.height*TaskManagerScript.uiScaleFactor.y));
+		int tempLines = (int)((historyRowHeight + rowSpacing) * numberPreviousGames/(taskMgrScript.paperMiddle.height*TaskManagerScript.uiScaleFactor.y));
 		tempLines = Mathf.Max(tempLines, 1);
 		backgroundPaper[3].ReSize(taskMgrScript.paperTop, taskMgrScript.paperMiddle, taskMgrScript.paperBottom,
 			tempLines);
@@ -2854,14 +2837,13 @@ public class GUIOnlineLobbyScript : MonoBehaviour
 	
 	public  void SetMyTurnSectionHeight()
 	{
-		int tempLines = 0;
 		float totaLineHeight = (rowHeight + rowSpacing) * numberGamesMyTurn + topSectionOffset;
 		
 		// The random-search row adds one row height to the my-turn section.
 		if(onlineMgrScript.GetFindRandomOpponentInProgress())
 		    totaLineHeight += rowHeight;
 	
-		tempLines = (int)(totaLineHeight/(taskMgrScript.paperMiddle.height*TaskManagerScript.uiScaleFactor.y));
+		int tempLines = (int)(totaLineHeight/(taskMgrScript.paperMiddle.height*TaskManagerScript.uiScaleFactor.y));
 		tempLines = Mathf.Max(tempLines, 1);
 		backgroundPaper[1].ReSize(taskMgrScript.paperTop, taskMgrScript.paperMiddle, taskMgrScript.paperBottom,
 			tempLines);
@@ -2870,8 +2852,6 @@ public class GUIOnlineLobbyScript : MonoBehaviour
 	public  void SetLobbyScreenSize()
 	{
 		float heightOfScreen = 0f;
-
-		heightOfScreen = 0f;
 		
 		if(onlineMgrScript.GetUserNumberActiveGames() < 1 && !onlineMgrScript.GetFindRandomOpponentInProgress())
 		    heightOfScreen += newGameArrorwObject.m_position.y + newGameArrorwObject.m_position.height + sectionSpacing;
@@ -3288,9 +3268,7 @@ public class GUIOnlineLobbyScript : MonoBehaviour
 	{		
 		if(onlineMgrScript.GetGameWasResigned())
 		{
-			string tempStr = null;
-			
-			tempStr = onlineMgrScript.GetOpponentDisplayNameFromGameID(processingGameID) + "\nhas resigned.";
+			string tempStr = onlineMgrScript.GetOpponentDisplayNameFromGameID(processingGameID) + "\nhas resigned.";
 			
 			parentScript.DefinePopup(PopupMessageType.OPPONENT_RESIGNED_GAME, tempStr, PopupType.OKAY, PopupSize.SMALL );
 			onlineMgrScript.ClearLoadedGameInformation();
