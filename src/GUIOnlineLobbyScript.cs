@@ -442,11 +442,11 @@ public class GUIOnlineLobbyScript : MonoBehaviour
 		}
 		else if(result == ECLResult.RES_SUCCEEDED)
 		{
-			string value_n = CLLibPlugin.CL_GetTriggerOpenContactsValue();
+			string contactValue = CLLibPlugin.CL_GetTriggerOpenContactsValue();
 			
 			// The contact value is lower-cased before it goes into the search field and becomes
 			// the mail recipient.
-			opponentSearchString = value_n.ToLower();
+			opponentSearchString = contactValue.ToLower();
 			manualSearchTextField.SetText(opponentSearchString);	
 			CLLibPlugin.CL_AcknowledgeTriggerOpenContactsResult();
 			
@@ -1297,7 +1297,7 @@ public class GUIOnlineLobbyScript : MonoBehaviour
 		bool macScreen = taskMgrScript.UIScreenSize == ScreenSize.GAME_SCREEN_MAC;
 		// With the social-network options hidden, the create section moves down 150 unscaled
 		// units, so the shorter sheet sits lower on screen.
-		float swampLandHeight = (taskMgrScript.disableFacebook)?150:0;
+		float createSectionOffsetY = (taskMgrScript.disableFacebook)?150:0;
 		
 		shakeParams = new Vector2(0.1f, 0.1f);
 		shakeTime = 12f;
@@ -1383,7 +1383,7 @@ public class GUIOnlineLobbyScript : MonoBehaviour
 		columns = 1;			
 		
 		tempRect.x = (26f + taskMgrScript.GetUIPlatformOffsetX())*TaskManagerScript.uiScaleFactor.x;
-		tempRect.y = (43f + swampLandHeight)*TaskManagerScript.uiScaleFactor.y;
+		tempRect.y = (43f + createSectionOffsetY)*TaskManagerScript.uiScaleFactor.y;
 		tempRect.width = taskMgrScript.paperTop.width*TaskManagerScript.uiScaleFactor.x;
 		tempRect.height = taskMgrScript.paperTop.height*TaskManagerScript.uiScaleFactor.y;
 		backgroundPaper[0] = new UIPaperObject(tempRect, columns, 0, taskMgrScript.paperTop, taskMgrScript.paperMiddle, taskMgrScript.paperBottom, true);
@@ -1395,7 +1395,7 @@ public class GUIOnlineLobbyScript : MonoBehaviour
 			backgroundPaper[0].SetMidSectionHeight(SEARCH_LARGE_HEIGHT*TaskManagerScript.uiScaleFactor.y);
 		
 		tempRect.x = (152 + taskMgrScript.GetUIPlatformOffsetX())*TaskManagerScript.uiScaleFactor.x;
-		tempRect.y = (24 + swampLandHeight)*TaskManagerScript.uiScaleFactor.y;
+		tempRect.y = (24 + createSectionOffsetY)*TaskManagerScript.uiScaleFactor.y;
 		tempRect.width = taskMgrScript.headerSticker.width*TaskManagerScript.uiScaleFactor.x;
 		tempRect.height = taskMgrScript.headerSticker.height*TaskManagerScript.uiScaleFactor.y;
 		headerSticker[0] = new UIHeaderStickerObject(tempRect, -4.4f, taskMgrScript.headerSticker, "Create Game");
@@ -1421,7 +1421,7 @@ public class GUIOnlineLobbyScript : MonoBehaviour
 		
 		//new game search button
 		tempRect.x = (45 + taskMgrScript.GetUIPlatformOffsetX())*TaskManagerScript.uiScaleFactor.x;
-		tempRect.y = (100 + swampLandHeight)*TaskManagerScript.uiScaleFactor.y;
+		tempRect.y = (100 + createSectionOffsetY)*TaskManagerScript.uiScaleFactor.y;
 		tempRect.width = 128*TaskManagerScript.uiScaleFactor.x;
 		tempRect.height = 128*TaskManagerScript.uiScaleFactor.y;
 		
@@ -1434,7 +1434,7 @@ public class GUIOnlineLobbyScript : MonoBehaviour
 		newGameFriendsButton.m_textureObject.m_textureCoords = tempTextCoords;
 		
 		tempRect.x = (169+ taskMgrScript.GetUIPlatformOffsetX())*TaskManagerScript.uiScaleFactor.x;
-		tempRect.y = (120 + swampLandHeight)*TaskManagerScript.uiScaleFactor.y;
+		tempRect.y = (120 + createSectionOffsetY)*TaskManagerScript.uiScaleFactor.y;
 		tempRect.width = 410*TaskManagerScript.uiScaleFactor.x;
 		tempRect.height = 72*TaskManagerScript.uiScaleFactor.y;
 		friendTitleObject = new UITextObject(tempRect, "Choose from friends list", TextStyle.DROP_SHADOW, false);
@@ -1442,7 +1442,7 @@ public class GUIOnlineLobbyScript : MonoBehaviour
 		
 		//new game search by email button
 		tempRect.x = (45 + taskMgrScript.GetUIPlatformOffsetX())*TaskManagerScript.uiScaleFactor.x;
-		tempRect.y = (208 + swampLandHeight)*TaskManagerScript.uiScaleFactor.y;
+		tempRect.y = (208 + createSectionOffsetY)*TaskManagerScript.uiScaleFactor.y;
 		tempRect.width = 128*TaskManagerScript.uiScaleFactor.x;
 		tempRect.height = 128*TaskManagerScript.uiScaleFactor.y;
 		
@@ -1455,7 +1455,7 @@ public class GUIOnlineLobbyScript : MonoBehaviour
 		newGameSearchButton.m_textureObject.m_textureCoords = tempTextCoords;
 		
 		tempRect.x = (169+ taskMgrScript.GetUIPlatformOffsetX())*TaskManagerScript.uiScaleFactor.x;
-		tempRect.y = (228 + swampLandHeight)*TaskManagerScript.uiScaleFactor.y;
+		tempRect.y = (228 + createSectionOffsetY)*TaskManagerScript.uiScaleFactor.y;
 		tempRect.width = 410*TaskManagerScript.uiScaleFactor.x;
 		tempRect.height = 72*TaskManagerScript.uiScaleFactor.y;
 		searchTitleObject = new UITextObject(tempRect, "Search for a friend", TextStyle.DROP_SHADOW, false);
@@ -1463,7 +1463,7 @@ public class GUIOnlineLobbyScript : MonoBehaviour
 		
 		//new game random button
 		tempRect.x = (45 + taskMgrScript.GetUIPlatformOffsetX())*TaskManagerScript.uiScaleFactor.x;
-		tempRect.y = (316 + swampLandHeight)*TaskManagerScript.uiScaleFactor.y;
+		tempRect.y = (316 + createSectionOffsetY)*TaskManagerScript.uiScaleFactor.y;
 		tempRect.width = 128*TaskManagerScript.uiScaleFactor.x;
 		tempRect.height = 128*TaskManagerScript.uiScaleFactor.y;
 
@@ -1476,7 +1476,7 @@ public class GUIOnlineLobbyScript : MonoBehaviour
 		newGameRandomButton.m_textureObject.m_textureCoords = tempTextCoords;
 		
 		tempRect.x = (169+ taskMgrScript.GetUIPlatformOffsetX())*TaskManagerScript.uiScaleFactor.x;
-		tempRect.y = (338 + swampLandHeight)*TaskManagerScript.uiScaleFactor.y;
+		tempRect.y = (338 + createSectionOffsetY)*TaskManagerScript.uiScaleFactor.y;
 		tempRect.width = 436*TaskManagerScript.uiScaleFactor.x;
 		tempRect.height = 72*TaskManagerScript.uiScaleFactor.y;
 		randomOpponentTitleObject = new UITextObject(tempRect, "Find random opponent", TextStyle.DROP_SHADOW, false);
@@ -1534,21 +1534,21 @@ public class GUIOnlineLobbyScript : MonoBehaviour
 		
 		//manual search button
 		tempRect.x = backgroundPaper[0].m_position.x + backgroundPaper[0].m_position.width/2f - (searchButtonTexture.width*TaskManagerScript.uiScaleFactor.x)/2f;
-		tempRect.y = (404 + swampLandHeight)*TaskManagerScript.uiScaleFactor.y;
+		tempRect.y = (404 + createSectionOffsetY)*TaskManagerScript.uiScaleFactor.y;
 		tempRect.width = searchButtonTexture.width*TaskManagerScript.uiScaleFactor.x;
 		tempRect.height = searchButtonTexture.height*TaskManagerScript.uiScaleFactor.y;
 		manualSearchButton = new UIButtonObject(tempRect, tempRect,
 				0, string.Empty, TextStyle.DROP_SHADOW, searchButtonTexture, shakeTime, 0, new Vector2(1f, 1f) );
 		
 		tempRect.x = backgroundPaper[0].m_position.x;
-		tempRect.y = (191 + swampLandHeight)*TaskManagerScript.uiScaleFactor.y;
+		tempRect.y = (191 + createSectionOffsetY)*TaskManagerScript.uiScaleFactor.y;
 		tempRect.width = backgroundPaper[0].m_position.width;
 		tempRect.height = 72*TaskManagerScript.uiScaleFactor.y;
 		searchExplanation = new UITextObject(tempRect, "Enter your friend's e-mail or username", TextStyle.DROP_SHADOW, false);
 		
 		tempRect.width = 410*TaskManagerScript.uiScaleFactor.x;
 		tempRect.x = backgroundPaper[0].m_position.x + backgroundPaper[0].m_position.width/2f - tempRect.width/2f;
-		tempRect.y = (300 + swampLandHeight)*TaskManagerScript.uiScaleFactor.y;
+		tempRect.y = (300 + createSectionOffsetY)*TaskManagerScript.uiScaleFactor.y;
 		tempRect.height = 60*TaskManagerScript.uiScaleFactor.y;
 		// When the screen is built again, the typed search text is carried into the new field.
 		if(manualSearchTextField != null)
@@ -1818,7 +1818,7 @@ public class GUIOnlineLobbyScript : MonoBehaviour
     {
     	int i;
 		int opponentID;
-		int boostsVal;
+		int gameID;
 		int lastIndex;
 		
 		lastIndex = -1;
@@ -1830,9 +1830,7 @@ public class GUIOnlineLobbyScript : MonoBehaviour
 		{
 		    for(i = 0; i< numberGamesMyTurn; i++)
 			{
-			    // The value passed first to FillData is the game ID, even though the local
-			    // variable has a different name.
-			    boostsVal = onlineMgrScript.GetGameID(OnlineGameType.MY_TURN, i);
+			    gameID = onlineMgrScript.GetGameID(OnlineGameType.MY_TURN, i);
 			    name = onlineMgrScript.GetGameOpponentDisplayName(OnlineGameType.MY_TURN, i);
 			    opponentID = onlineMgrScript.GetOpponentID(OnlineGameType.MY_TURN, i);
 				
@@ -1851,7 +1849,7 @@ public class GUIOnlineLobbyScript : MonoBehaviour
 				// hide their resign buttons.
 				bool inEditMode = (lobbyInteractionState == LobbyState.EDIT_MY_TURN_WAITING_CANCEL);
 
-			    myTurnGames[i].FillData(boostsVal, name, opponentID, gameDurationString, null, towerHeight, 
+			    myTurnGames[i].FillData(gameID, name, opponentID, gameDurationString, null, towerHeight, 
 					wins, losses, "Level " + rankValue + ": " + rank, isFriend, inEditMode, false );
 			
 			    // Only the last flagged game in each list gets the popup, because each match
@@ -1877,7 +1875,7 @@ public class GUIOnlineLobbyScript : MonoBehaviour
 		{
 			for(i = 0; i< numberGamesTheirTurn; i++)
 			{
-			    boostsVal = onlineMgrScript.GetGameID(OnlineGameType.THEIR_TURN, i);
+			    gameID = onlineMgrScript.GetGameID(OnlineGameType.THEIR_TURN, i);
 			    name = onlineMgrScript.GetGameOpponentDisplayName(OnlineGameType.THEIR_TURN, i);
 			    opponentID = onlineMgrScript.GetOpponentID(OnlineGameType.THEIR_TURN, i);
 
@@ -1893,7 +1891,7 @@ public class GUIOnlineLobbyScript : MonoBehaviour
 				bool isFriend = ProfileManager.HaveFriendID(opponentID);
 				bool inEditMode = (lobbyInteractionState == LobbyState.EDIT_THEIR_TURN_WAITING_CANCEL);
 				
-			    theirTurnGames[i].FillData(boostsVal, name, opponentID, gameDurationString, null, towerHeight, 
+			    theirTurnGames[i].FillData(gameID, name, opponentID, gameDurationString, null, towerHeight, 
 					wins, losses, "Level " + rankValue + ": " + rank, isFriend, inEditMode, true );
 				
 			    if(onlineMgrScript.GetUserTwoNeedsNotification(OnlineGameType.THEIR_TURN, i))
@@ -1915,7 +1913,7 @@ public class GUIOnlineLobbyScript : MonoBehaviour
 		{
 		    for(i = 0; i< numberPreviousGames; i++)
 			{
-			    boostsVal = onlineMgrScript.GetGameID(OnlineGameType.PREVIOUS, i);
+			    gameID = onlineMgrScript.GetGameID(OnlineGameType.PREVIOUS, i);
 			    name = onlineMgrScript.GetGameOpponentDisplayName(OnlineGameType.PREVIOUS, i);
 			    opponentID = onlineMgrScript.GetOpponentID(OnlineGameType.PREVIOUS, i);
 				
@@ -1937,7 +1935,7 @@ public class GUIOnlineLobbyScript : MonoBehaviour
 				else
 					tempString = loserString;
 
-			    previousGames[i].FillData(boostsVal, name, opponentID, gameDurationString, tempString, towerHeight, 
+			    previousGames[i].FillData(gameID, name, opponentID, gameDurationString, tempString, towerHeight, 
 					wins, losses, "Level " + rankValue + ": " + rank, isFriend, false, false );
 			}
 		}
@@ -2837,13 +2835,13 @@ public class GUIOnlineLobbyScript : MonoBehaviour
 	
 	public  void SetMyTurnSectionHeight()
 	{
-		float totaLineHeight = (rowHeight + rowSpacing) * numberGamesMyTurn + topSectionOffset;
+		float totalLineHeight = (rowHeight + rowSpacing) * numberGamesMyTurn + topSectionOffset;
 		
 		// The random-search row adds one row height to the my-turn section.
 		if(onlineMgrScript.GetFindRandomOpponentInProgress())
-		    totaLineHeight += rowHeight;
+		    totalLineHeight += rowHeight;
 	
-		int tempLines = (int)(totaLineHeight/(taskMgrScript.paperMiddle.height*TaskManagerScript.uiScaleFactor.y));
+		int tempLines = (int)(totalLineHeight/(taskMgrScript.paperMiddle.height*TaskManagerScript.uiScaleFactor.y));
 		tempLines = Mathf.Max(tempLines, 1);
 		backgroundPaper[1].ReSize(taskMgrScript.paperTop, taskMgrScript.paperMiddle, taskMgrScript.paperBottom,
 			tempLines);
