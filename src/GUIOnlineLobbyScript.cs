@@ -889,8 +889,8 @@ public class GUIOnlineLobbyScript : MonoBehaviour
 		{
 			for (j = 0; j < myTurnGames[i].m_gameButtons.Length; j++)
 			{				
-				// Button index 3 is left out of this per-frame update and shake.
-				if(j != 3 && myTurnGames[i].m_gameButtons[j] != null)
+				// The resign button is left out of this per-frame update and shake.
+				if(j != (int)LobbyButtonIDs.MY_TURN_RESIGN && myTurnGames[i].m_gameButtons[j] != null)
 				{
 					myTurnGames[i].m_gameButtons[j].Update(uiInput, lobbyScreenCollection.GetScrolling());
 					myTurnGames[i].m_gameButtons[j].PerformShakeAnimation();
@@ -903,7 +903,7 @@ public class GUIOnlineLobbyScript : MonoBehaviour
 		{
 			for (j = 0; j < theirTurnGames[i].m_gameButtons.Length; j++)
 			{				
-				if(j != 3 && theirTurnGames[i].m_gameButtons[j] != null)
+				if(j != (int)LobbyButtonIDs.THEIR_TURN_RESIGN && theirTurnGames[i].m_gameButtons[j] != null)
 				{
 					theirTurnGames[i].m_gameButtons[j].Update(uiInput, lobbyScreenCollection.GetScrolling());
 					theirTurnGames[i].m_gameButtons[j].PerformShakeAnimation();
@@ -916,7 +916,7 @@ public class GUIOnlineLobbyScript : MonoBehaviour
 		{
 			for (j = 0; j < previousGames[i].m_gameButtons.Length; j++)
 			{				
-				if(j != 3 && previousGames[i].m_gameButtons[j] != null)
+				if(j != (int)LobbyButtonIDs.MY_TURN_RESIGN && previousGames[i].m_gameButtons[j] != null)
 				{
 					previousGames[i].m_gameButtons[j].Update(uiInput, lobbyScreenCollection.GetScrolling());
 					previousGames[i].m_gameButtons[j].PerformShakeAnimation();
@@ -1689,7 +1689,7 @@ public class GUIOnlineLobbyScript : MonoBehaviour
 		curPosY = (curPosY + backgroundPaper[2].m_totalHeight + sectionSpacing);
 		
 		tempRect.x = (264 + taskMgrScript.GetUIPlatformOffsetX())*TaskManagerScript.uiScaleFactor.x;
-		tempRect.y = tempRect.y - 19 * TaskManagerScript.uiScaleFactor.y;
+		tempRect.y = tempRect.y - headerStickerOffset;
 		tempRect.width = taskMgrScript.headerSticker.width*TaskManagerScript.uiScaleFactor.x;
 		tempRect.height = taskMgrScript.headerSticker.height*TaskManagerScript.uiScaleFactor.y;
 		headerSticker[2] = new UIHeaderStickerObject(tempRect, -4.4f, taskMgrScript.headerSticker, "Their Turn");
@@ -1714,7 +1714,7 @@ public class GUIOnlineLobbyScript : MonoBehaviour
 		curPosY = (curPosY + backgroundPaper[3].m_totalHeight + sectionSpacing);
 		
 		tempRect.x = (152 + taskMgrScript.GetUIPlatformOffsetX())*TaskManagerScript.uiScaleFactor.x;
-		tempRect.y = tempRect.y - 19 * TaskManagerScript.uiScaleFactor.y;
+		tempRect.y = tempRect.y - headerStickerOffset;
 		tempRect.width = taskMgrScript.headerSticker.width*TaskManagerScript.uiScaleFactor.x;
 		tempRect.height = taskMgrScript.headerSticker.height*TaskManagerScript.uiScaleFactor.y;
 		headerSticker[3] = new UIHeaderStickerObject(tempRect, 4.4f, taskMgrScript.headerSticker, "History");
